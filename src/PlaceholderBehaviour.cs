@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class PlaceholderBehaviour : MonoBehaviour
+{
+	public PlaceholderBehaviour()
+	{
+	}
+}
