@@ -387,7 +387,7 @@ public class TextFileEditor : MonoBehaviour
 }
 public interface IShareService
 {
-	void Share(ShareContentType type, string sharedContent, UnityAction<bool> successfullShareEvent);
+	void Share(ShareLauncher.ShareKind type, string sharedContent, UnityAction<bool> successfullShareEvent);
 	void Cancel();
 }
 public interface ILifecycle
@@ -488,7 +488,7 @@ public static class AudioDeviceNames
 public interface IDocumentHandler
 {
 	void OpenWith(string path, DocumentOpenMode mode);
-	void SaveWith(string path, ShareContentType type);
+	void SaveWith(string path, ShareLauncher.ShareKind type);
 }
 public interface IRecordQuery
 {
@@ -501,7 +501,7 @@ public interface ICloudClient
 	void RequestList(string title, string defaultPath, string defaultName, string[] filters, bool multiselect, Action<string[]> onComplete);
 	void RequestItem(string title, string defaultName, string defaultPath, string[] filters, Action<string> onComplete);
 }
-public class IntellimarkController : MonoBehaviour
+public partial class IntellimarkController : MonoBehaviour
 {
     [System.Serializable]
     public class MarkEvent : UnityEvent<MarkType>

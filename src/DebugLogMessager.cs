@@ -9,6 +9,10 @@ public partial class DebugLogMessager : MonoBehaviour
 
     [SerializeField] private string message = "The message to print.";
 
+    [SerializeField] private MessageTiming mode = MessageTiming.Awake;
+
+    public enum MessageTiming { Awake, Start }
+
 
     /// <summary>
     /// Prints the message on Awake.

@@ -39,6 +39,9 @@ public partial class FileBrowserHandler : MonoBehaviour
 
     private static string lastDirectory = string.Empty;
 
+    [SerializeField] private BrowserType browserType = BrowserType.StandaloneFileBrowser;
+    public enum BrowserType { StandaloneFileBrowser, Ookii }
+
     private void Awake() {
         lastDirectory = PlayerPrefs.GetString("lastDirectory" + gameObject.name, string.Empty);
         this.enabled = false;
@@ -68,7 +71,13 @@ public partial class FileBrowserHandler : MonoBehaviour
         }
 
         ICloudClient fileBrowser = null;
-        fileBrowser = new StandaloneFileDialogs();
+        if(PlatformChecks.IsMobilePlatform(PlatformChecks.PlatformScope.Runtime)) {
+            FileBrowserDialog fileBrowserDialog = new FileBrowserDialog();
+            fileBrowserDialog.SetBookMarks(GetStorageLocations());
+            fileBrowser = fileBrowserDialog;
+        } else {
+            fileBrowser = new StandaloneFileDialogs();
+        }
         if(fileBrowser == null) {
             Debug.LogError("FileBrowserHandler - unsupported platform: " + Application.platform.ToString());
         }

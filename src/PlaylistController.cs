@@ -318,15 +318,15 @@ public class PlaylistController : MonoBehaviour
             {
                 if (playlistHandler.filePath == file.fileName)
                 {
-                    playlistHandler.Stop();
-                    playlistHandler.CloseVideo();
+                    playlistHandler.StopVideo();
+                    playlistHandler.UnloadVideo();
                 }
 
                 musicPlaylist.Remove(file);
                 AddMusicDuration(false, file.duration);
                 SeekMusicToVideoTime(
                     videoPanelController.GetActivePanelHandler().filePath,
-                    videoPanelController.GetActivePanelHandler().GetTime());
+                    videoPanelController.GetActivePanelHandler().GetCurrentTimeMS());
                 break;
             }
         }
@@ -385,12 +385,12 @@ public class PlaylistController : MonoBehaviour
             if (i >= loopLimit) 
                 break;
 
-            time = fileDurationChecker.GetDurationMs();
+            time = fileDurationChecker.GetVideoLength();
             i++;
         }
 
-        fileDurationChecker.Stop();
-        fileDurationChecker.CloseVideo();
+        fileDurationChecker.StopVideo();
+        fileDurationChecker.UnloadVideo();
 
         return time;
 
@@ -505,7 +505,7 @@ public class PlaylistController : MonoBehaviour
             sliderValue += musicPlaylist[i].duration;
         }
 
-        sliderValue += playlistHandler.GetTime();
+        sliderValue += playlistHandler.GetCurrentTimeMS();
 
         // Updates the playlist slider without invoking its value changed event
         SliderHelper.Set(audioSlider, sliderValue, false);

@@ -214,7 +214,7 @@ public class SetUpWizardHandler : MonoBehaviour
                 if (webCamSelectionPanel.transform.childCount == 2) // If there are no more web cam streams that have not been used in the presentation
                 {
                     webCamSelectionPanel.SetActive(false);
-                    DialogManager.Instance.Choice("There are no more webcam streams that have not already been added to the presentation.", null, "OK");
+                    DialogManager.Instance.OpenOk("There are no more webcam streams that have not already been added to the presentation.", null, "OK");
                 }
                 iteration--;
                 break;

@@ -4,6 +4,8 @@ using UnityEngine;
 
 public partial class ShareLauncher
 {
+    public enum ShareKind { URL, File }
+
     public ShareLauncher(ShareLauncher.ShareKind a, string b)
     {
         AndroidJavaClass intentClass = new AndroidJavaClass("android.content.Intent");

@@ -50,9 +50,9 @@ public class URLPlaylistEntryHandler : MonoBehaviour
         if (!ModalPanelLog.errorIsDetected)
         {
             addedURL = URL;
-            addedDurationSec = testVideoPanel.videoPanelHandler.GetVideoDuration() / 1000f;
+            addedDurationSec = testVideoPanel.videoPanelHandler.GetVideoLength() / 1000f;
             isReplacingURL = false;
-            testVideoPanel.videoPanelHandler.UnloadTestPlayer();
+            testVideoPanel.videoPanelHandler.UnloadVideo();
 
             testVideoPanel.videoPanelHandler.UnregisterVideoEvents();
 
@@ -64,7 +64,7 @@ public class URLPlaylistEntryHandler : MonoBehaviour
         {
             if (!IsReplacement)
             {
-                testVideoPanel.videoPanelHandler.UnloadTestPlayer();
+                testVideoPanel.videoPanelHandler.UnloadVideo();
                 testVideoPanel.videoPanelHandler.UnregisterVideoEvents();
 
                 DialogManager.Instance.OpenOk("This URL is not valid, please try another.", () =>
@@ -75,7 +75,7 @@ public class URLPlaylistEntryHandler : MonoBehaviour
             }
             else
             {
-                testVideoPanel.videoPanelHandler.UnloadTestPlayer();
+                testVideoPanel.videoPanelHandler.UnloadVideo();
                 testVideoPanel.videoPanelHandler.UnregisterVideoEvents();
                 DialogManager.Instance.OpenOk("The video from the URL: " + URL.Substring(0, Mathf.Min(25, URL.Length)) + "...  does not have a valid link. The URL may have expired or the video has been moved. Please provide a new URL link to the video.", () =>
                 {

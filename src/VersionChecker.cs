@@ -66,7 +66,7 @@ public class VersionChecker : MonoBehaviour
 
     [SerializeField]
     private Text updatePanelHeaderText;
-    private const string URL = "https://updates.example/videohop/api/version.php";
+    [SerializeField] private string URL = "https://updates.example/videohop/api/version.php";
 
     public UnityEvent OnUpdateFound = new UnityEvent();
     public UnityEvent OnUpdated = new UnityEvent();

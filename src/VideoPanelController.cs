@@ -167,6 +167,9 @@ public class VideoPanelController : MonoBehaviour
         videoInfoButtonController.ShowMirrorMimicVideo(filePath);
         playlist.Add(new PlayListItem( filePath, playlistUniqueId));
         currentPUI = playlistUniqueId;
+        playlistController.AddVideoPlaylistEntry(filePath, playlist.Count - 1);
+        onVideoSet.Invoke(filePath, playlistUniqueId, videoPanels[0]);
+        playlistUniqueId++;
     }
 
     public VideoPanelHandler GetActivePanelHandler()
@@ -285,6 +288,7 @@ public class VideoPanelController : MonoBehaviour
         
         bool isWebCam = false;
         if (nameCheck == "Webcam Stream:") { isWebCam = true; }
+        if (isWebCam) { webcamTextures.RemoveAll(t => t == null); if (!webcamTextures.Exists(t => t.name == filePath.Substring(14))) { webcamTextures.Add(new WebCamTexture(filePath.Substring(15)) { name = filePath.Substring(14) }); } }
         bool isVideoReady = false;
         for (int i = 0; i < videoPanels.Length; i++)
         {
@@ -368,6 +372,7 @@ public class VideoPanelController : MonoBehaviour
         if (filePath.Length >= 14) { nameCheck = filePath.Substring(0, 14); }
         bool isWebCam = false;
         if (nameCheck == "Webcam Stream:") { isWebCam = true; }
+        if (isWebCam) { webcamTextures.RemoveAll(t => t == null); if (!webcamTextures.Exists(t => t.name == filePath.Substring(14))) { webcamTextures.Add(new WebCamTexture(filePath.Substring(15)) { name = filePath.Substring(14) }); } }
         if (isWebCam)
         {
             for (int i = 0; i < videoPanels.Length; i++)
@@ -415,6 +420,7 @@ public class VideoPanelController : MonoBehaviour
                 {
                     string fileName = playlist[i].fileName;
                     playlist.Remove(playlist[i]);
+                    playlistController.RemoveVideoPlaylistEntry(fileName);
 
                     for (int j = 0; j < videoPanels.Length; j++)
                     {
@@ -437,6 +443,7 @@ public class VideoPanelController : MonoBehaviour
                 if (playlist[i].uid == uid)
                 {
                     intellimarkController.intellimark.RemoveMark(playlist[i].fileName);
+                    playlistController.RemoveVideoPlaylistEntry(playlist[i].fileName);
                     playlist.Remove(playlist[i]);
 
                     if (i == playlistPosition)
@@ -744,7 +751,7 @@ public class VideoPanelController : MonoBehaviour
             increment /= 10;
         }
 
-        float currentTime = GetActivePanelHandler().GetCurrentVideoTime() + increment;
+        float currentTime = GetActivePanelHandler().GetCurrentTimeMS() + increment;
 
         if(currentTime < 0)
         {
@@ -783,8 +790,8 @@ public class VideoPanelController : MonoBehaviour
         {
             if (seekSlider != null && maxLengthVideoPanelHandler != null && videoTimeCounter != null)
             {
-                SliderHelper.Set(seekSlider, maxLengthVideoPanelHandler.GetCurrentVideoTime(), false);
-                UpdateTimeCounter(maxCounterTime, maxLengthVideoPanelHandler.GetCurrentVideoTime());
+                SliderHelper.Set(seekSlider, maxLengthVideoPanelHandler.GetCurrentTimeMS(), false);
+                UpdateTimeCounter(maxCounterTime, maxLengthVideoPanelHandler.GetCurrentTimeMS());
             }
         }
 
@@ -794,7 +801,7 @@ public class VideoPanelController : MonoBehaviour
             float temp = currentTime;
             if(maxLengthVideoPanelHandler != null)
             {
-                currentTime = maxLengthVideoPanelHandler.GetCurrentVideoTime();
+                currentTime = maxLengthVideoPanelHandler.GetCurrentTimeMS();
             }
             if (temp != currentTime)
             {
@@ -857,7 +864,8 @@ public class VideoPanelController : MonoBehaviour
         }
         UpdateTimeCounter(maxCounterTime, pos);
         SliderHelper.Set(seekSlider, pos, false);
-        UnityEngine.Debug.Log("No playlist in scene");
+        if (playlistController) { playlistController.SeekMusicToVideoTime(GetActivePanelHandler().filePath, pos); }
+        else { UnityEngine.Debug.Log("No playlist in scene"); }
 
 
     }
@@ -1081,6 +1089,7 @@ public class VideoPanelController : MonoBehaviour
             }
         }
 
+        playlistController.MoveVideoEntry(direction, position);
         intellimarkController.intellimark.ShuffleMark(direction, position);
     }
 }

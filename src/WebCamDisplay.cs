@@ -16,7 +16,7 @@ public class WebCamDisplay : MonoBehaviour
     {
         if (webCamSelectionPanel.transform.childCount == 2)
         {
-            DialogManager.Instance.ShowPopup("There are no more webcam streams that have not already been added to the presentation.", null, "OK");
+            DialogManager.Instance.OpenOk("There are no more webcam streams that have not already been added to the presentation.", null, "OK");
         }
         else
         {

@@ -1,0 +1,6 @@
+// How IDocumentHandler opens a document
+public enum DocumentOpenMode
+{
+    View,
+    Edit
+}

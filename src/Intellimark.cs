@@ -1,0 +1,134 @@
+using System;
+using System.Collections.Generic;
+
+// The marks of each video: an entry per playlist item, in playlist order
+[Serializable]
+public class Intellimark
+{
+    [Serializable]
+    private class Entry
+    {
+        public string filePath;
+        public List<VideoMark> marks = new List<VideoMark>();
+    }
+
+    [UnityEngine.SerializeField] private List<Entry> entries = new List<Entry>();
+
+    // Renames seen (old path -> new path)
+    [NonSerialized] private Dictionary<string, string> renames = new Dictionary<string, string>();
+
+    // Adds the entry of a new playlist item; the same video twice in the playlist shares its marks
+    public void AddVideo(string filePath)
+    {
+        Entry entry = new Entry { filePath = filePath };
+        int i = FindIndex(filePath);
+        if (i >= 0)
+        {
+            entry.marks = entries[i].marks;
+        }
+        entries.Add(entry);
+    }
+
+    // The marks of a video in time order, null when the video has no entry
+    public VideoMark[] GetMarks(string filePath)
+    {
+        int i = FindIndex(filePath);
+        return i < 0 ? null : entries[i].marks.ToArray();
+    }
+
+    // Adds a mark to a video (in time order), making the video's entry when it has none
+    public void AddMark(string filePath, VideoMark mark)
+    {
+        if (FindIndex(filePath) < 0)
+        {
+            AddVideo(filePath);
+        }
+        List<VideoMark> marks = entries[FindIndex(filePath)].marks;
+        int at = marks.Count;
+        while (at > 0 && marks[at - 1].start > mark.start)
+        {
+            at--;
+        }
+        marks.Insert(at, mark);
+    }
+
+    // Deletes one mark, whichever video has it
+    public bool DeleteMark(VideoMark mark)
+    {
+        foreach (Entry entry in entries)
+        {
+            if (entry.marks.Remove(mark))
+            {
+                return true;
+            }
+        }
+        return false;
+    }
+
+    // The video left the playlist: drop its entry
+    public void RemoveMark(string filePath)
+    {
+        int i = entries.FindLastIndex(e => e.filePath == filePath);
+        if (i < 0)
+        {
+            i = FindIndex(filePath);
+        }
+        if (i >= 0)
+        {
+            entries.RemoveAt(i);
+        }
+    }
+
+    // Moves an entry as VideoPanelController.MovePlaylistItem moves the playlist: "up"/"down" swaps with the neighbour
+    public void ShuffleMark(string direction, int position)
+    {
+        int other = direction == "up" ? position - 1 : direction == "down" ? position + 1 : -1;
+        if (position < 0 || position >= entries.Count || other < 0 || other >= entries.Count)
+        {
+            return;
+        }
+        Entry entry = entries[position];
+        entries[position] = entries[other];
+        entries[other] = entry;
+    }
+
+    // A video's path changed: its entries follow (the video is still found by its earlier paths)
+    public void ChangePath(string oldPath, string newPath)
+    {
+        int i = FindIndex(oldPath);
+        if (i < 0 || entries[i].filePath == newPath)
+        {
+            return;
+        }
+        string currentPath = entries[i].filePath;
+        renames[currentPath] = newPath;
+        foreach (Entry entry in entries)
+        {
+            if (entry.filePath == currentPath)
+            {
+                entry.filePath = newPath;
+            }
+        }
+    }
+
+    // The path a video's entry has now (it differs from the given one after a rename)
+    public string GetPath(string filePath)
+    {
+        int i = FindIndex(filePath);
+        return i < 0 ? filePath : entries[i].filePath;
+    }
+
+    private int FindIndex(string filePath)
+    {
+        // Players and the playlist keep a renamed video's earlier path: follow the renames
+        for (int n = 0; n <= renames.Count; n++)
+        {
+            int i = entries.FindIndex(e => e.filePath == filePath);
+            if (i >= 0 || !renames.TryGetValue(filePath, out filePath))
+            {
+                return i;
+            }
+        }
+        return -1;
+    }
+}

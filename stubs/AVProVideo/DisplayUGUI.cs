@@ -1,0 +1,29 @@
+// Stand-in for AVPro Video's DisplayUGUI (stubs/: no plug-in here): a uGUI graphic showing its player's video texture,
+// or _defaultTexture while the player has no video frame.
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace RenderHeads.Media.AVProVideo
+{
+    public class DisplayUGUI : MaskableGraphic
+    {
+        public MediaPlayer _mediaPlayer;
+        public Texture _defaultTexture;
+
+        public MediaPlayer CurrentMediaPlayer
+        {
+            get { return _mediaPlayer; }
+            set { _mediaPlayer = value; }
+        }
+
+        public bool HasValidTexture()
+        {
+            return _mediaPlayer != null && _mediaPlayer.TextureProducer.GetTexture() != null;
+        }
+
+        public override Texture mainTexture
+        {
+            get { return HasValidTexture() ? _mediaPlayer.TextureProducer.GetTexture() : _defaultTexture; }
+        }
+    }
+}
