@@ -29,95 +29,57 @@ namespace VideoHopExample
             if (tokens.Count == 0 || tokens[0].StartsWith("#")) return;
             string cmd = tokens[0].ToLowerInvariant();
             var args = tokens.Skip(1).ToList();
-            string all = string.Join(" ", args);
-            float v;
+            string all = string.Join(" ", args), most = string.Join(" ", args.Take(args.Count - 1));
+            float v = 0, dx, dy;
+            bool number = args.Count > 1 && Num(args[args.Count - 1], out v);
+            GameObject go;
             switch (cmd)
             {
                 case "quit": case "exit": Quit = true; return;
-                case "wait":
-                    if (args.Count != 1 || !Num(args[0], out v)) { Usage("wait SECONDS"); return; }
-                    PlayerLoop.Run(v);
-                    return;
+                case "wait": if (args.Count == 1 && Num(args[0], out v)) PlayerLoop.Run(v); else Usage("wait SECONDS"); return;
+                case "show": if ((go = Find(all)) != null) Console.WriteLine(Describe(go, all)); else if (!Special(all)) Console.WriteLine("No object named: " + all); return;
+                case "list": if (Need(go = args.Count == 0 ? Scene.Root : Find(all), all)) List(go.transform, 0); return;
                 case "click":
-                {
-                    bool right = false;
-                    var go = Find(all);
-                    if (go == null && args.Count > 1 && args[args.Count - 1].ToLowerInvariant() == "right")
-                    {
-                        right = true;
-                        go = Find(string.Join(" ", args.Take(args.Count - 1)));
-                    }
+                    bool right = (go = Find(all)) == null && args.Count > 1 && args[args.Count - 1].ToLowerInvariant() == "right";
+                    if (right) go = Find(most);
                     if (Need(go, all)) Click(go, right);
                     break;
-                }
-                case "press": { var go = Find(all); if (Need(go, all)) Press(go, PointerEventData.InputButton.Left); break; }
-                case "release": { var go = args.Count == 0 ? pressed : Find(all); if (Need(go, all)) Release(go); break; }
-                case "hover": { var go = Find(all); if (Need(go, all)) Hover(go); break; }
-                case "leave": { var go = Find(all); if (Need(go, all)) Leave(go); break; }
+                case "press": if (Need(go = Find(all), all)) Press(go, PointerEventData.InputButton.Left); break;
+                case "release": if (Need(go = args.Count == 0 ? pressed : Find(all), all)) Release(go); break;
+                case "hover": if (Need(go = Find(all), all)) Hover(go); break;
+                case "leave": if (Need(go = Find(all), all)) Leave(go); break;
                 case "drag":
-                {
-                    float dx, dy;
                     if (args.Count >= 3 && Num(args[args.Count - 2], out dx) && Num(args[args.Count - 1], out dy))
                     {
                         string n = string.Join(" ", args.Take(args.Count - 2));
-                        var go = Find(n);
-                        if (Need(go, n)) Drag(go, null, new Vector2(dx, dy));
+                        if (Need(go = Find(n), n)) Drag(go, null, new Vector2(dx, dy));
                         break;
                     }
-                    GameObject from = null, to = null;
-                    for (int i = 1; i < args.Count && to == null; i++)
-                    {
-                        from = Find(string.Join(" ", args.Take(i)));
-                        to = from == null ? null : Find(string.Join(" ", args.Skip(i)));
-                    }
-                    if (from == null || to == null) { Console.WriteLine("No such objects to drag: " + all); break; }
-                    Drag(from, to, new Vector2(120, 80));
+                    GameObject to = null;
+                    go = null;
+                    for (int i = 1; i < args.Count && to == null; i++) to = (go = Find(string.Join(" ", args.Take(i)))) == null ? null : Find(string.Join(" ", args.Skip(i)));
+                    if (to == null) Console.WriteLine("No objects to drag from and to: " + all);
+                    else Drag(go, to, new Vector2(120, 80));
                     break;
-                }
                 case "scroll": case "choose": case "slide":
-                {
-                    if (args.Count < 2 || !Num(args[args.Count - 1], out v)) { Usage(cmd + " NAME NUMBER"); return; }
-                    string n = string.Join(" ", args.Take(args.Count - 1));
-                    var go = Find(n);
-                    if (!Need(go, n)) break;
-                    if (cmd == "scroll") Scroll(go, v);
-                    else if (cmd == "choose") Choose(go, (int)v);
-                    else Slide(go, v);
+                    if (!number) { Usage(cmd + " NAME NUMBER"); return; }
+                    if (!Need(go = Find(most), most)) break;
+                    if (cmd == "scroll") Scroll(go, v); else if (cmd == "choose") Choose(go, (int)v); else Slide(go, v);
                     break;
-                }
                 case "type":
-                {
-                    GameObject go = null;
-                    int i = args.Count;
-                    for (; i >= 1 && go == null; i--) go = Find(string.Join(" ", args.Take(i)));
-                    if (!Need(go, all)) break;
-                    TypeText(go, string.Join(" ", args.Skip(i + 1)));
+                    int k = args.Count;
+                    for (go = null; k >= 1 && go == null; k--) go = Find(string.Join(" ", args.Take(k)));
+                    if (Need(go, all)) TypeText(go, string.Join(" ", args.Skip(k + 1)));
                     break;
-                }
                 case "key":
-                {
                     KeyCode key;
                     if (args.Count != 2 || !Enum.TryParse(args[0], true, out key) || (args[1] != "down" && args[1] != "up")) { Usage("key KEYCODE down|up"); return; }
                     Input.SetKey(key, args[1] == "down");
                     break;
-                }
                 case "focus":
                     if (args.Count != 1 || (args[0] != "on" && args[0] != "off")) { Usage("focus on|off"); return; }
                     PlayerLoop.SendApplicationFocus(args[0] == "on");
                     break;
-                case "show":
-                {
-                    var go = Find(all);
-                    if (go == null && !Special(all)) Console.WriteLine("No object named: " + all);
-                    else if (go != null) Console.WriteLine(Describe(go, all));
-                    return;
-                }
-                case "list":
-                {
-                    var go = args.Count == 0 ? Scene.Root : Find(all);
-                    if (Need(go, all)) List(go.transform, 0);
-                    return;
-                }
                 default:
                     Console.WriteLine("Unknown command: " + tokens[0] + " (click, press, release, hover, leave, drag, scroll, type, choose, slide, key, focus, wait, show, list, quit)");
                     return;
@@ -348,7 +310,11 @@ namespace VideoHopExample
             {
                 if (rt.anchorMin != rt.anchorMax && (rt.offsetMin != Vector2.zero || rt.offsetMax != Vector2.zero))
                     p.Add("offsetMin=" + V(rt.offsetMin) + " offsetMax=" + V(rt.offsetMax));
-                else if (rt.anchoredPosition != Vector2.zero) p.Add("pos=" + V(rt.anchoredPosition));
+                else
+                {
+                    if (rt.anchoredPosition != Vector2.zero) p.Add("pos=" + V(rt.anchoredPosition));
+                    if (rt.anchorMin == rt.anchorMax && rt.sizeDelta != new Vector2(100, 100)) p.Add("size=" + V(rt.sizeDelta));
+                }
                 if (rt.localScale != Vector3.one) p.Add("scale=" + V(rt.localScale));
                 if (rt.eulerAngles != Vector3.zero) p.Add("rotation=" + V(rt.eulerAngles));
             }

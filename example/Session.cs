@@ -29,6 +29,8 @@ namespace VideoHopExample
             Application.platform = Settings.Platform;
             WebCamTexture.devices = Settings.Webcams.Select(n => new WebCamDevice(n)).ToArray();
             Input.mousePosition = new Vector3(500, 500, 0);
+            // A desktop user has a Documents folder, where FileBrowserHandler starts looking
+            Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "Documents"));
             Scene = Scene.Build(Settings);
             PlayerLoop.Frame(); // the first frame: Start, first Update
         }

@@ -14,9 +14,6 @@ public class Intellimark
 
     [UnityEngine.SerializeField] private List<Entry> entries = new List<Entry>();
 
-    // Renames seen (old path -> new path)
-    [NonSerialized] private Dictionary<string, string> renames = new Dictionary<string, string>();
-
     // Adds the entry of a new playlist item; the same video twice in the playlist shares its marks
     public void AddVideo(string filePath)
     {
@@ -92,43 +89,20 @@ public class Intellimark
         entries[other] = entry;
     }
 
-    // A video's path changed: its entries follow (the video is still found by its earlier paths)
+    // A video's path changed: its entries follow
     public void ChangePath(string oldPath, string newPath)
     {
-        int i = FindIndex(oldPath);
-        if (i < 0 || entries[i].filePath == newPath)
-        {
-            return;
-        }
-        string currentPath = entries[i].filePath;
-        renames[currentPath] = newPath;
         foreach (Entry entry in entries)
         {
-            if (entry.filePath == currentPath)
+            if (entry.filePath == oldPath)
             {
                 entry.filePath = newPath;
             }
         }
     }
 
-    // The path a video's entry has now (it differs from the given one after a rename)
-    public string GetPath(string filePath)
-    {
-        int i = FindIndex(filePath);
-        return i < 0 ? filePath : entries[i].filePath;
-    }
-
     private int FindIndex(string filePath)
     {
-        // Players and the playlist keep a renamed video's earlier path: follow the renames
-        for (int n = 0; n <= renames.Count; n++)
-        {
-            int i = entries.FindIndex(e => e.filePath == filePath);
-            if (i >= 0 || !renames.TryGetValue(filePath, out filePath))
-            {
-                return i;
-            }
-        }
-        return -1;
+        return entries.FindIndex(e => e.filePath == filePath);
     }
 }

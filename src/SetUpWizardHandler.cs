@@ -178,6 +178,10 @@ public class SetUpWizardHandler : MonoBehaviour
 
         // Edit the set up information
         setUpInformation[0] = number.ToString();
+        for (int i = 0; i < videoPanels.Length; i++)
+        {
+            videoPanels[i].gameObject.SetActive(i < number);
+        }
 
         if (setUpInformation[0] == "2") // If there are two screens, let them select the screen combination
         {
@@ -262,10 +266,10 @@ public class SetUpWizardHandler : MonoBehaviour
         }
 
         // Change screen type options
+        setUpButton3.gameObject.SetActive(true);
         setUpButton1.GetComponentInChildren<Text>().text = "Playlist Video";
         setUpButton2.GetComponentInChildren<Text>().text = "Webcam";
         setUpButton3.GetComponentInChildren<Text>().text = "URL Link to Video";
-        setUpButton3.gameObject.SetActive(true);
     }
 
     // Get the webcam names available to the computer, and create panels representing the options

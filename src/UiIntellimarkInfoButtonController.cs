@@ -50,7 +50,7 @@ public class UiIntellimarkInfoButtonController : MonoBehaviour
         {
             return;
         }
-        string fileName = Path.GetFileName(intellimarkController.intellimark.GetPath(vph.filePath));
+        string fileName = Path.GetFileName(vph.filePath);
         foreach (VideoMark mark in marks)
         {
             IntellimarkInfoButton listing = Instantiate(listingTemplate);

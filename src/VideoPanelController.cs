@@ -288,7 +288,7 @@ public class VideoPanelController : MonoBehaviour
         
         bool isWebCam = false;
         if (nameCheck == "Webcam Stream:") { isWebCam = true; }
-        if (isWebCam) { webcamTextures.RemoveAll(t => t == null); if (!webcamTextures.Exists(t => t.name == filePath.Substring(14))) { webcamTextures.Add(new WebCamTexture(filePath.Substring(15)) { name = filePath.Substring(14) }); } }
+        if (isWebCam) { AddWebcamTexture(filePath.Substring(14)); }
         bool isVideoReady = false;
         for (int i = 0; i < videoPanels.Length; i++)
         {
@@ -366,13 +366,23 @@ public class VideoPanelController : MonoBehaviour
         return panelRef;
     }
 
+    // A webcam stream's texture is named with the text after "Webcam Stream:"
+    private void AddWebcamTexture(string textureName)
+    {
+        webcamTextures.RemoveAll(t => t == null);
+        if (!webcamTextures.Exists(t => t.name == textureName))
+        {
+            webcamTextures.Add(new WebCamTexture(textureName.Substring(1)) { name = textureName });
+        }
+    }
+
     public void SetVideoOnDisplay(string filePath, DisplayUGUI panel)
     {
         string nameCheck = "0";
         if (filePath.Length >= 14) { nameCheck = filePath.Substring(0, 14); }
         bool isWebCam = false;
         if (nameCheck == "Webcam Stream:") { isWebCam = true; }
-        if (isWebCam) { webcamTextures.RemoveAll(t => t == null); if (!webcamTextures.Exists(t => t.name == filePath.Substring(14))) { webcamTextures.Add(new WebCamTexture(filePath.Substring(15)) { name = filePath.Substring(14) }); } }
+        if (isWebCam) { AddWebcamTexture(filePath.Substring(14)); }
         if (isWebCam)
         {
             for (int i = 0; i < videoPanels.Length; i++)
