@@ -5,6 +5,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
+using VideoHopExample;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -12,6 +13,13 @@ using Xunit;
 // Media files and a local HTTP server that the tests make for themselves.
 public static class TestFiles
 {
+    // A run of the program whose start-up update check asks this machine (a closed port), not the update server
+    public static Session Start(params string[] args)
+    {
+        var all = new List<string>(args) { "-updateurl", "http://127.0.0.1:9/version" };
+        return new Session(all.ToArray());
+    }
+
     public static string Folder()
     {
         string dir = Path.Combine(Path.GetTempPath(), "videohop-tests-" + Guid.NewGuid().ToString("N"));
