@@ -285,8 +285,8 @@ namespace VideoHopExample
             if (selectable != null) p.Add("interactable=" + selectable.interactable);
             var group = go.GetComponent<CanvasGroup>();
             var graphic = go.GetComponent<Graphic>();
-            if (group != null) p.Add("alpha=" + F(group.alpha));
-            else if (graphic != null) p.Add("alpha=" + F(graphic.color.a * graphic.canvasRenderer.GetAlpha()));
+            if (group != null || graphic != null)
+                p.Add("alpha=" + F((group != null ? group.alpha : 1f) * (graphic != null ? graphic.color.a * graphic.canvasRenderer.GetAlpha() : 1f)));
             if (graphic is Image)
             {
                 var img = (Image)graphic;

@@ -46,37 +46,7 @@ Main Canvas | Canvas CanvasScaler GraphicRaycaster
       Shopping Button | button Shop | WebsiteLinkButton
       Help Button | button Help
       -Update Dialog Button | button Update Available
-    {Left,Right} Panel Toggle | button | CanvasGroup ToggleHandler
-      {Left,Right} Panel Toggle Icon | Image
-    Left Panel | Image
-      Video List
-        Video List Title | text Playlist
-        Video List Content | VerticalLayoutGroup
-          Video List Item | item drag
-        Remove All Videos Button | button Remove All
-      Music List
-        Load Music Button | button Add Music
-        Music Slider | slider 0 0 0
-        Music List Content | VerticalLayoutGroup
-          Music List Item | item
-      Mirror Mimic Panel
-        Mirror Mimic {Video,Webcam} Button | mirror {Video,Webcam}
-        Webcam Alpha Slider | slider 0 1 0.5
-    Right Panel | Image
-      Add Video Button | button Add Video
-      Select Video Panel | Image
-        Local File Tab Button | button Local File
-        Web Video Button | button Web Video
-        Local File Address Container | AddressInputContainer
-          Local File Address Input | input
-          Load Video Button | button Browse
-        -URL Address Container | AddressInputContainer
-          URL Input Field | input
-        Apply Button | button Apply
-        Cancel Add Video Button | button Cancel
-      Intellimark Buttons | VerticalLayoutGroup
-        {Speed,Pause,Zoom,Jump,Loop} Mark Button | button {Speed,Pause,Zoom,Jump,Loop}
-        Marks Button | button Marks
+    # Playback Controls and Marker Bar at 2 and 3: FullScreenHandler_MM puts them back there
     Video Area
       Video Panel Container | VerticalLayoutGroup
         Video Panel 1 | panel
@@ -107,6 +77,39 @@ Main Canvas | Canvas CanvasScaler GraphicRaycaster
     Marker Bar | Image
       Marker Bar Background | Image
       Marker Container
+    Left Panel Toggle | button | CanvasGroup ToggleHandler
+      Left Panel Toggle Icon | Image
+    Right Panel Toggle | button | CanvasGroup ToggleHandler
+      Right Panel Toggle Icon | Image
+    Left Panel | Image
+      Video List
+        Video List Title | text Playlist
+        Video List Content | VerticalLayoutGroup
+          Video List Item | item drag
+        Remove All Videos Button | button Remove All
+      Music List
+        Load Music Button | button Add Music
+        Music Slider | slider 0 0 0
+        Music List Content | VerticalLayoutGroup
+          Music List Item | item
+      Mirror Mimic Panel
+        Mirror Mimic {Video,Webcam} Button | mirror {Video,Webcam}
+        Webcam Alpha Slider | slider 0 1 0.5
+    Right Panel | Image
+      Add Video Button | button Add Video
+      Select Video Panel | Image
+        Local File Tab Button | button Local File
+        Web Video Button | button Web Video
+        Local File Address Container | AddressInputContainer
+          Local File Address Input | input
+          Load Video Button | button Browse
+        -URL Address Container | AddressInputContainer
+          URL Input Field | input
+        Apply Button | button Apply
+        Cancel Add Video Button | button Cancel
+      Intellimark Buttons | VerticalLayoutGroup
+        {Speed,Pause,Zoom,Jump,Loop} Mark Button | button {Speed,Pause,Zoom,Jump,Loop}
+        Marks Button | button Marks
   -Fullscreen Container | Image CanvasGroup UiFadeController
   Set Up Wizard | Image
     Set Up Header Text | text Welcome to VideoHOP
@@ -271,6 +274,9 @@ Video Alignment Button.onClick > Video Alignment Tool.StartAlignment
 Marks Button.onClick > Intellimark Info Button Controller.Refresh
 Marks Button.onClick > Marks Dialog.SetActive(true)
 Close Marks Dialog Button.onClick > Marks Dialog.SetActive(false)
+# cancelling a mark's dialogue hides the crop area and gives back the controls the dialogue locked
+Mark Cancel Button.onClick > Crop Area Border.SetActive(false)
+Mark Cancel Button.onClick > {Play Pause Toggle,Seek Slider}.interactable(true)
 # the crop area's border resizes from its handles, its middle moves it
 {Crop Area Border,Zoom Mark Crop Area}.onDrag > {Crop Area Border,Zoom Mark Crop Area}.{SizeCropArea,PositionCropArea}
 {Crop Area Border,Zoom Mark Crop Area}.{onPointerEnter,onPointerExit,onEndDrag} > {Crop Area Border,Zoom Mark Crop Area}.{SetPointerType,ResetCursor,ResetCursor}

@@ -1,18 +1,15 @@
-using System;
 using System.Collections.Generic;
 
 // The marks of each video: an entry per playlist item, in playlist order
-[Serializable]
 public class Intellimark
 {
-    [Serializable]
     private class Entry
     {
         public string filePath;
         public List<VideoMark> marks = new List<VideoMark>();
     }
 
-    [UnityEngine.SerializeField] private List<Entry> entries = new List<Entry>();
+    private List<Entry> entries = new List<Entry>();
 
     // Adds the entry of a new playlist item; the same video twice in the playlist shares its marks
     public void AddVideo(string filePath)
@@ -50,26 +47,18 @@ public class Intellimark
     }
 
     // Deletes one mark, whichever video has it
-    public bool DeleteMark(VideoMark mark)
+    public void DeleteMark(VideoMark mark)
     {
         foreach (Entry entry in entries)
         {
-            if (entry.marks.Remove(mark))
-            {
-                return true;
-            }
+            entry.marks.Remove(mark);
         }
-        return false;
     }
 
-    // The video left the playlist: drop its entry
+    // The video left the playlist: drop its entry (a copy still in the playlist keeps the shared marks)
     public void RemoveMark(string filePath)
     {
-        int i = entries.FindLastIndex(e => e.filePath == filePath);
-        if (i < 0)
-        {
-            i = FindIndex(filePath);
-        }
+        int i = FindIndex(filePath);
         if (i >= 0)
         {
             entries.RemoveAt(i);

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 
 // Adds, edits and applies intellimarks (the nested MarkEvent is declared in DEFAR.cs)
@@ -18,7 +17,7 @@ public partial class IntellimarkController : MonoBehaviour
     // Raised with the mark's type when a mark is stored (added or edited)
     public MarkEvent onMarkAdded = new MarkEvent();
 
-    // Made in Awake so that it follows the playlist from its first video on and VideoPanelController can always use it
+    // Made with the first video (the debug overlay says "No intellimark yet" until then); it follows the playlist
     [NonSerialized] public Intellimark intellimark;
     // The mark the marks dialog is editing: the dialogue's confirm then updates it instead of adding a mark
     [NonSerialized] public VideoMark markBeingEdited;
@@ -35,19 +34,15 @@ public partial class IntellimarkController : MonoBehaviour
 
     private void Awake()
     {
-        if (intellimark == null)
+        // An entry per playlist item, in playlist order
+        videoPanelController.onVideoSet.AddListener((filePath, uid, panel) =>
         {
-            intellimark = new Intellimark();
-        }
-        if (videoPanelController != null)
-        {
-            if (videoPanelController.onVideoSet == null)
+            if (intellimark == null)
             {
-                videoPanelController.onVideoSet = new VideoPanelController.OnVideoSetEvent();
+                intellimark = new Intellimark();
             }
-            // An entry per playlist item, in playlist order
-            videoPanelController.onVideoSet.AddListener((filePath, uid, panel) => intellimark.AddVideo(filePath));
-        }
+            intellimark.AddVideo(filePath);
+        });
     }
 
     #region Button Actions
@@ -88,7 +83,7 @@ public partial class IntellimarkController : MonoBehaviour
     {
         if (BeginMark())
         {
-            StoreMark(MarkType.Pause, null);
+            StoreMark(MarkType.Pause, mark => { });
         }
     }
 
@@ -96,7 +91,7 @@ public partial class IntellimarkController : MonoBehaviour
     public void EditMark(VideoMark mark)
     {
         markBeingEdited = mark;
-        switch (mark == null ? MarkType.Pause : mark.action)
+        switch (mark.action)
         {
             case MarkType.Speed:
                 confirmDialogue.BeginSpeedSelection(OnSpeedSelected);
@@ -118,10 +113,13 @@ public partial class IntellimarkController : MonoBehaviour
         }
     }
 
-    // The rename of a playlist entry: its marks follow the new path
+    // The rename of a playlist entry: its marks follow the new path (the music list's entries call it too)
     public void ChangePath(string oldPath, string newPath)
     {
-        intellimark.ChangePath(oldPath, newPath);
+        if (intellimark != null)
+        {
+            intellimark.ChangePath(oldPath, newPath);
+        }
     }
 
     // Keeps the playlist entries from being selected (e.g. while the end of a jump is chosen)
@@ -129,10 +127,7 @@ public partial class IntellimarkController : MonoBehaviour
     {
         foreach (VideoInfoButton videoInfoButton in VideoInfoButtonController.videoInfoButtons)
         {
-            if (videoInfoButton != null && videoInfoButton.Button != null)
-            {
-                videoInfoButton.Button.interactable = false;
-            }
+            videoInfoButton.Button.interactable = false;
         }
     }
 
@@ -193,8 +188,7 @@ public partial class IntellimarkController : MonoBehaviour
     private bool BeginMark()
     {
         markBeingEdited = null;
-        VideoPanelHandler vph = videoPanelController.GetActivePanelHandler();
-        pendingPath = vph == null ? null : vph.filePath;
+        pendingPath = videoPanelController.GetActivePanelHandler().filePath;
         pendingStart = CurrentTime();
         return !string.IsNullOrEmpty(pendingPath);
     }
@@ -206,29 +200,17 @@ public partial class IntellimarkController : MonoBehaviour
         markBeingEdited = null;
         if (mark == null)
         {
-            if (string.IsNullOrEmpty(pendingPath))
-            {
-                return;
-            }
-            mark = new VideoMark { action = type, start = pendingStart };
-            if (setValues != null) { setValues(mark); }
+            mark = new VideoMark { start = pendingStart };
             intellimark.AddMark(pendingPath, mark);
         }
-        else
-        {
-            mark.action = type;
-            if (setValues != null) { setValues(mark); }
-        }
-        if (onMarkAdded != null)
-        {
-            onMarkAdded.Invoke(type);
-        }
+        mark.action = type;
+        setValues(mark);
+        onMarkAdded.Invoke(type);
     }
 
     private float CurrentTime()
     {
-        VideoPanelHandler vph = videoPanelController.GetActivePanelHandler();
-        return vph == null || string.IsNullOrEmpty(vph.filePath) ? 0f : vph.GetCurrentTimeMS() / 1000f;
+        return videoPanelController.GetActivePanelHandler().GetCurrentTimeMS() / 1000f;
     }
 
     private void Seek(float seconds)
@@ -244,7 +226,7 @@ public partial class IntellimarkController : MonoBehaviour
     private void Update()
     {
         VideoPanelHandler vph = videoPanelController.GetActivePanelHandler();
-        if (vph == null || string.IsNullOrEmpty(vph.filePath))
+        if (string.IsNullOrEmpty(vph.filePath))
         {
             return;
         }
@@ -288,13 +270,9 @@ public partial class IntellimarkController : MonoBehaviour
             switch (mark.action)
             {
                 case MarkType.Speed:
-                    for (int p = 0; p < videoPanelController.videoPanels.Length; p++)
+                    foreach (VideoPanel panel in videoPanelController.videoPanels)
                     {
-                        var mediaPlayer = videoPanelController.videoPanels[p].videoPanelHandler.mediaPlayer;
-                        if (mediaPlayer != null && mediaPlayer.Control != null)
-                        {
-                            mediaPlayer.Control.SetPlaybackRate(mark.end);
-                        }
+                        panel.videoPanelHandler.mediaPlayer.Control.SetPlaybackRate(mark.end);
                     }
                     break;
                 case MarkType.Zoom:
@@ -315,10 +293,8 @@ public partial class IntellimarkController : MonoBehaviour
                     }
                     break;
                 case MarkType.Pause:
-                    if (playPauseToggle != null)
-                    {
-                        playPauseToggle.isOn = false;
-                    }
+                    // The toggle shows it (its listener pauses when playing), and all screens pause
+                    playPauseToggle.isOn = false;
                     videoPanelController.PauseAll();
                     break;
             }

@@ -109,7 +109,7 @@ public class IntellimarkInfoButton : MonoBehaviour
         {
             var trimMS = "";
             var milliseconds = time.Milliseconds / 10;
-            trimMS = "." + ((int)milliseconds);
+            trimMS = "." + ((int)milliseconds).ToString("00");
 
             var minutes = "";
             if (time.Minutes < 10)

@@ -320,13 +320,11 @@ public class PlaylistController : MonoBehaviour
                 {
                     playlistHandler.StopVideo();
                     playlistHandler.UnloadVideo();
+                    currentPlaylistPosition = -1;
                 }
 
                 musicPlaylist.Remove(file);
                 AddMusicDuration(false, file.duration);
-                SeekMusicToVideoTime(
-                    videoPanelController.GetActivePanelHandler().filePath,
-                    videoPanelController.GetActivePanelHandler().GetCurrentTimeMS());
                 break;
             }
         }
@@ -338,6 +336,10 @@ public class PlaylistController : MonoBehaviour
             temp.playlistPosition = i;
             musicPlaylist[i] = temp;
         }
+
+        SeekMusicToVideoTime(
+            videoPanelController.GetActivePanelHandler().filePath,
+            videoPanelController.GetActivePanelHandler().GetCurrentTimeMS());
     }
 
     /// <summary>

@@ -7,6 +7,10 @@ public class UiFadeController : MonoBehaviour
     [SerializeField]
     private float fadeDuration = 0.5f;
 
+    // Seconds the UI stays shown before a fade out starts (each FadeOut restarts it)
+    [SerializeField]
+    private float fadeOutDelay = 1f;
+
     private Coroutine fadeRoutine;
 
     public void FadeIn()
@@ -16,7 +20,7 @@ public class UiFadeController : MonoBehaviour
 
     public void FadeOut()
     {
-        FadeTo(0f);
+        FadeTo(0f, fadeOutDelay);
     }
 
     //Makes the UI fully visible at once
@@ -26,7 +30,7 @@ public class UiFadeController : MonoBehaviour
         GetComponent<CanvasGroup>().alpha = 1f;
     }
 
-    private void FadeTo(float targetAlpha)
+    private void FadeTo(float targetAlpha, float delay = 0f)
     {
         StopFade();
         if (!gameObject.activeInHierarchy)
@@ -35,7 +39,7 @@ public class UiFadeController : MonoBehaviour
             GetComponent<CanvasGroup>().alpha = targetAlpha;
             return;
         }
-        fadeRoutine = StartCoroutine(Fade(GetComponent<CanvasGroup>(), targetAlpha));
+        fadeRoutine = StartCoroutine(Fade(GetComponent<CanvasGroup>(), targetAlpha, delay));
     }
 
     private void StopFade()
@@ -47,8 +51,9 @@ public class UiFadeController : MonoBehaviour
         }
     }
 
-    private IEnumerator Fade(CanvasGroup canvasGroup, float targetAlpha)
+    private IEnumerator Fade(CanvasGroup canvasGroup, float targetAlpha, float delay)
     {
+        if (delay > 0f) yield return new WaitForSeconds(delay);
         float startAlpha = canvasGroup.alpha;
         float time = 0f;
         while (time < fadeDuration)

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
-using UnityEngine.Events;
 
 // The marks dialog: a listing per mark of the current video
 public class UiIntellimarkInfoButtonController : MonoBehaviour
@@ -17,15 +16,8 @@ public class UiIntellimarkInfoButtonController : MonoBehaviour
     private void Awake()
     {
         listingTemplate.gameObject.SetActive(false);
-        if (intellimarkController.onMarkAdded != null)
-        {
-            intellimarkController.onMarkAdded.AddListener(OnMarkEvent);
-        }
-    }
-
-    public void OnMarkEvent(MarkType type)
-    {
-        Refresh();
+        // A stored (added or edited) mark shows at once
+        intellimarkController.onMarkAdded.AddListener(type => Refresh());
     }
 
     // Lists the marks of the current video (the marks button opens the dialog with this)
@@ -41,11 +33,7 @@ public class UiIntellimarkInfoButtonController : MonoBehaviour
         listings.Clear();
 
         VideoPanelHandler vph = videoPanelController.GetActivePanelHandler();
-        if (vph == null || string.IsNullOrEmpty(vph.filePath) || intellimarkController.intellimark == null)
-        {
-            return;
-        }
-        VideoMark[] marks = intellimarkController.intellimark.GetMarks(vph.filePath);
+        VideoMark[] marks = string.IsNullOrEmpty(vph.filePath) ? null : intellimarkController.intellimark.GetMarks(vph.filePath);
         if (marks == null)
         {
             return;
@@ -59,19 +47,13 @@ public class UiIntellimarkInfoButtonController : MonoBehaviour
             listing.gameObject.SetActive(true);
             listings.Add(listing);
 
-            MarkIcon icon = markIconContainer != null ? markIconContainer.FindIcon(mark.action) : null;
-            VideoMark current = mark;
-            UnityAction editAction = null;
-            if (mark.action != MarkType.Pause)
-            {
-                editAction = () => intellimarkController.EditMark(current);
-            }
+            MarkIcon icon = markIconContainer.FindIcon(mark.action);
             listing.Set(icon != null ? icon.icon : null, mark.start, mark.end, mark.times, fileName, mark.action,
                 () =>
                 {
-                    intellimarkController.intellimark.DeleteMark(current);
+                    intellimarkController.intellimark.DeleteMark(mark);
                     listings.Remove(listing);
-                }, editAction);
+                }, () => intellimarkController.EditMark(mark));
         }
     }
 

@@ -38,6 +38,7 @@ public class VideoInfoButtonController : MonoBehaviour
         VideoInfoButtonController vibc = this;
         string currentFilePathJustFileName = Path.GetFileNameWithoutExtension(currentFilePath);
         AddButton(currentFilePath, currentFilePathJustFileName, playlistUniqueId, videoPanel, (string updatedPath) => {
+                vibc.RenameVideoButtons(currentFilePath, Path.GetFileNameWithoutExtension(updatedPath));
                 vibc.intellimarkInfoButtonController.SetFilePath(updatedPath);
                 vibc.intellimarkController.ChangePath(currentFilePath, updatedPath);
             });

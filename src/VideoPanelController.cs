@@ -162,7 +162,7 @@ public class VideoPanelController : MonoBehaviour
     public void SetVideo(string filePath = null)
     {
         onFirstVideoSelected.Invoke();
-        playlistPosition = 0;
+        playlistPosition = playlist.Count;
         ClearAndLoadVideo(filePath, playlistUniqueId);
         videoInfoButtonController.ShowMirrorMimicVideo(filePath);
         playlist.Add(new PlayListItem( filePath, playlistUniqueId));

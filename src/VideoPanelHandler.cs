@@ -35,11 +35,10 @@ public class VideoPanelHandler : MonoBehaviour
         mediaPlayer.Pause();
     }
 
-    //Pauses and goes back to the start
+    //Stops playback where it is (as the player's Stop; StopAll's seek slider goes back to the start)
     public void StopVideo()
     {
-        mediaPlayer.Pause();
-        mediaPlayer.Control.Seek(0);
+        mediaPlayer.Stop();
     }
 
     //Closes the video on the player
