@@ -35,7 +35,7 @@ namespace VideoHopExample
             GameObject go;
             switch (cmd)
             {
-                case "quit": case "exit": Quit = true; return;
+                case "quit": Quit = true; return;
                 case "wait": if (args.Count == 1 && Num(args[0], out v)) PlayerLoop.Run(v); else Usage("wait SECONDS"); return;
                 case "show": if ((go = Find(all)) != null) Console.WriteLine(Describe(go, all)); else if (!Special(all)) Console.WriteLine("No object named: " + all); return;
                 case "list": if (Need(go = args.Count == 0 ? Scene.Root : Find(all), all)) List(go.transform, 0); return;
@@ -120,10 +120,8 @@ namespace VideoHopExample
             Vector2 pos = Input.mousePosition;
             return new PointerEventData(es)
             {
-                position = pos, pressPosition = pos, button = button, pointerEnter = go, pointerPress = go, rawPointerPress = go,
-                pointerCurrentRaycast = new RaycastResult { gameObject = go, screenPosition = pos },
-                pointerPressRaycast = new RaycastResult { gameObject = go, screenPosition = pos },
-                eligibleForClick = true, clickCount = 1, clickTime = Time.time
+                position = pos, button = button, pointerEnter = go,
+                pointerCurrentRaycast = new RaycastResult { gameObject = go, screenPosition = pos }, eligibleForClick = true
             };
         }
 
@@ -178,21 +176,16 @@ namespace VideoHopExample
             var data = press;
             var dragObject = ExecuteEvents.GetEventHandler<IDragHandler>(go);
             Transform startParent = go.transform.parent;
-            data.pointerDrag = dragObject;
-            data.useDragThreshold = true;
             ExecuteEvents.Execute(dragObject, data, ExecuteEvents.initializePotentialDrag);
             ExecuteEvents.Execute(dragObject, data, ExecuteEvents.beginDragHandler);
             data.dragging = true;
             data.eligibleForClick = false;
-            Vector2 last = DragStart;
             for (int i = 1; i <= DragSteps; i++)
             {
                 PlayerLoop.Frame();
                 Vector2 p = DragStart + delta * i / DragSteps;
                 Input.mousePosition = p;
-                data.delta = p - last;
                 data.position = p;
-                last = p;
                 ExecuteEvents.Execute(dragObject, data, ExecuteEvents.dragHandler);
             }
             // What is under the pointer at the end: the target, else what the dragged object covers when it no longer
@@ -204,7 +197,6 @@ namespace VideoHopExample
             ExecuteEvents.ExecuteHierarchy(under, data, ExecuteEvents.dropHandler);
             ExecuteEvents.Execute(dragObject, data, ExecuteEvents.endDragHandler);
             data.dragging = false;
-            data.pointerDrag = null;
             press = null; pressed = null;
             Hover(under);
         }

@@ -52,8 +52,6 @@ namespace VideoHopExample
                     s.Platform = p;
                 }
                 else if ((a == "--webcam" || a == "-webcam") && hasValue) s.Webcams.Add(args[++i]);
-                else if ((a == "-updateurl" || a == "--updateurl" || a == "/updateurl") && hasValue) s.UpdateUrl = args[++i];
-                else if ((a == "-mediaserver" || a == "--mediaserver" || a == "/mediaserver") && hasValue) s.MediaServer = args[++i];
             }
             return s;
         }

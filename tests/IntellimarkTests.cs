@@ -15,10 +15,7 @@ public class IntellimarkTests : IDisposable
     string Load(string name)
     {
         string path = TestFiles.Mp4(dir, name, 10);
-        s.Do("click Add Video Button");
-        s.Do("type Local File Address Input " + path);
-        s.Do("click Apply Button");
-        s.Do("wait 0.2");
+        s.AddVideo(path, 0.2);
         return path;
     }
 

@@ -127,7 +127,7 @@ public class LoadingTests : IDisposable
         Assert.False(cam.isPlaying);
         Has("Video Panel 1 Screen", "texture=\"Default Screen\"");
         Assert.NotNull(s.Find("Webcam Option Button@Cam A"));
-        Do("click Add Video Button", "type Local File Address Input " + TestFiles.Mp4(dir, "clip.mp4", 2), "click Apply Button", "wait 0.3");
+        s.AddVideo(TestFiles.Mp4(dir, "clip.mp4", 2), 0.3);
         Has("Video Panel 1 Screen", "clip.mp4\"", "duration=2000");
     }
 

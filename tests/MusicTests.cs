@@ -17,10 +17,7 @@ public class MusicTests : IDisposable
     void Start(params double[] songs)
     {
         s = TestFiles.Start();
-        foreach (var (n, l) in new[] { ("clip", 8), ("intro", 3) })
-        {
-            s.Do("click Add Video Button"); s.Do("type Local File Address Input " + TestFiles.Mp4(dir, n + ".mp4", l)); s.Do("click Apply Button"); s.Do("wait 0.3");
-        }
+        foreach (var (n, l) in new[] { ("clip", 8), ("intro", 3) }) s.AddVideo(TestFiles.Mp4(dir, n + ".mp4", l), 0.3);
         for (int i = 0; i < songs.Length; i++)
         {
             Console.SetIn(new StringReader(TestFiles.Wav(dir, "song" + (i + 1) + ".wav", songs[i]) + "\n"));

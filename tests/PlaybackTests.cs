@@ -22,7 +22,7 @@ public class PlaybackTests : IDisposable
     void Load(params string[] files)
     {
         s = s ?? TestFiles.Start();
-        foreach (var f in files) { s.Do("click Add Video Button"); s.Do("type Local File Address Input " + f); s.Do("click Apply Button"); s.Do("wait 0.3"); }
+        foreach (var f in files) s.AddVideo(f, 0.3);
     }
 
     string Show(string name) { return s.Describe(s.Find(name)); }

@@ -84,7 +84,7 @@ public class ScreenTests : IDisposable
     [Fact] // J10: a playlist entry dropped on a screen plays there; screens swap, at half alpha while dragged; side panels close meanwhile
     public void DragAndDropSwapsAndPlays()
     {
-        var s = Run(Two(false), "wait 0.2", "click Set Up Button 1", "click Cancel Add Video Button", "click Add Video Button", "type Local File Address Input " + b, "click Apply Button", "wait 0.2");
+        var s = Run(Two(false), "wait 0.2", "click Set Up Button 1", "click Cancel Add Video Button").AddVideo(b, 0.2);
         string seen = null;
         s.Get<DragAndDropHandler>("Video List Item(Clone)@a").onDrag.AddListener(d =>
             seen = s.Get<Image>("Video List Item(Clone)@a").color.a + " " + s.Find("Left Panel").activeSelf + s.Find("Right Panel").activeSelf);
@@ -110,7 +110,7 @@ public class ScreenTests : IDisposable
     [Fact] // J10: with one screen or overlaid screens nothing moves and the side panels stay open
     public void DragAndDropNeedsSideBySideScreens()
     {
-        var s = Run(TestFiles.Start(), "click Existing Presentation Button", "click Add Video Button", "type Local File Address Input " + a, "click Apply Button", "wait 0.2");
+        var s = Run(TestFiles.Start(), "click Existing Presentation Button").AddVideo(a, 0.2);
         string seen = null;
         s.Get<DragAndDropHandler>("Video Panel 1 Screen").onDrag.AddListener(d => seen = Parent(s, "Video Panel 1 Screen") + s.Find("Left Panel").activeSelf);
         s.Do("drag Video Panel 1 Screen 30 30");
@@ -170,8 +170,8 @@ public class ScreenTests : IDisposable
     [Fact] // J12: right click on an entry opens its options; the pressed button is tracked; Rename focuses the field (input in use)
     public void EntryOptionsAndRename()
     {
-        var s = Run(TestFiles.Start(), "click Existing Presentation Button", "click Add Video Button", "type Local File Address Input " + a, "click Apply Button", "wait 0.2",
-            "click Video List Item(Clone)@a right");
+        var s = Run(TestFiles.Start(), "click Existing Presentation Button").AddVideo(a, 0.2);
+        Run(s, "click Video List Item(Clone)@a right");
         Shows(s, "Entry Options Panel", "active=True");
         Assert.Same(s.Find("Video List Item(Clone)@a"), ActiveButtonTracker.activeButton);
         Run(s, "click Close Options Button", "click Video List Item(Clone)@a/Rename Button", "key LeftShift down");
@@ -184,11 +184,11 @@ public class ScreenTests : IDisposable
     [Fact] // J12: a 1 s press opens the options only on mobile, a right click only on desktop; an entry whose first child is hidden opens none
     public void EntryOptionsRules()
     {
-        var s = Run(TestFiles.Start(), "click Existing Presentation Button", "click Add Video Button", "type Local File Address Input " + a, "click Apply Button", "wait 0.2",
-            "click Video List Item(Clone)@a", "press Video List Item(Clone)@a", "wait 1.2", "release", "click Mirror Mimic Webcam Button right");
+        var s = Run(TestFiles.Start(), "click Existing Presentation Button").AddVideo(a, 0.2);
+        Run(s, "click Video List Item(Clone)@a", "press Video List Item(Clone)@a", "wait 1.2", "release", "click Mirror Mimic Webcam Button right");
         Shows(s, "Entry Options Panel", "active=False");
-        s = Run(TestFiles.Start("--platform", "Android"), "click Existing Presentation Button", "click Add Video Button", "type Local File Address Input " + a, "click Apply Button",
-            "wait 0.2", "click Video List Item(Clone)@a right", "press Video List Item(Clone)@a", "wait 0.5", "release", "wait 1");
+        s = Run(TestFiles.Start("--platform", "Android"), "click Existing Presentation Button").AddVideo(a, 0.2);
+        Run(s, "click Video List Item(Clone)@a right", "press Video List Item(Clone)@a", "wait 0.5", "release", "wait 1");
         Shows(s, "Entry Options Panel", "active=False");
         Run(s, "press Video List Item(Clone)@a", "wait 0.9");
         Shows(s, "Entry Options Panel", "active=False");

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -18,6 +19,16 @@ public static class TestFiles
     {
         var all = new List<string>(args) { "-updateurl", "http://127.0.0.1:9/version" };
         return new Session(all.ToArray());
+    }
+
+    // Adds a video through the UI: the add button, the local file address, Apply, then waits that long
+    public static Session AddVideo(this Session s, string path, double wait)
+    {
+        s.Do("click Add Video Button");
+        s.Do("type Local File Address Input " + path);
+        s.Do("click Apply Button");
+        s.Do("wait " + wait.ToString(CultureInfo.InvariantCulture));
+        return s;
     }
 
     public static string Folder()

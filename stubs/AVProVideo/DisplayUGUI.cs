@@ -10,12 +10,6 @@ namespace RenderHeads.Media.AVProVideo
         public MediaPlayer _mediaPlayer;
         public Texture _defaultTexture;
 
-        public MediaPlayer CurrentMediaPlayer
-        {
-            get { return _mediaPlayer; }
-            set { _mediaPlayer = value; }
-        }
-
         public bool HasValidTexture()
         {
             return _mediaPlayer != null && _mediaPlayer.TextureProducer.GetTexture() != null;

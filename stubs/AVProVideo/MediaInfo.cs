@@ -11,7 +11,7 @@ namespace RenderHeads.Media.AVProVideo
     {
         public double DurationMs;
         public int Width, Height;
-        public bool HasVideo, HasAudio;
+        public bool HasVideo;
 
         static readonly HashSet<string> TopBoxes = new HashSet<string> { "ftyp", "moov", "mdat", "free", "skip", "wide", "pnot", "uuid" };
 
@@ -36,7 +36,7 @@ namespace RenderHeads.Media.AVProVideo
                 pos += 8 + size + (size & 1);
             }
             if (dataSize < 0 || byteRate <= 0) throw new InvalidDataException("WAV without fmt/data");
-            return new MediaInfo { DurationMs = dataSize * 1000.0 / byteRate, HasAudio = true };
+            return new MediaInfo { DurationMs = dataSize * 1000.0 / byteRate };
         }
 
         static MediaInfo Mp4(Stream s)
@@ -76,7 +76,6 @@ namespace RenderHeads.Media.AVProVideo
             {
                 bool audioBrand = brand.StartsWith("M4A") || brand.StartsWith("M4B") || brand.StartsWith("M4P");
                 m.HasVideo = !audioBrand;
-                m.HasAudio = audioBrand;
             }
             return m;
         }
@@ -103,7 +102,6 @@ namespace RenderHeads.Media.AVProVideo
                         if (sub.Type == "hdlr" && sub.End - sub.Start >= 12) handler = Ascii(Bytes(s, sub.Start + 8, 4), 0);
                 }
             }
-            if (handler == "soun") m.HasAudio = true;
             if (handler == "vide" && !m.HasVideo)
             {
                 m.HasVideo = true;

@@ -8,12 +8,12 @@ using UnityEngine.Events;
 
 namespace RenderHeads.Media.AVProVideo
 {
-    public enum ErrorCode { None, LoadFailed, DecodeFailed }
+    public enum ErrorCode { None, LoadFailed }
 
     [Serializable]
     public class MediaPlayerEvent : UnityEvent<MediaPlayer, MediaPlayerEvent.EventType, ErrorCode>
     {
-        public enum EventType { MetaDataReady, ReadyToPlay, Started, FirstFrameReady, FinishedPlaying, Closing, Error, SubtitleChange, Stalled, Unstalled }
+        public enum EventType { MetaDataReady, ReadyToPlay, Started, FirstFrameReady, FinishedPlaying, Closing, Error }
     }
 
     public interface IMediaControl
@@ -21,32 +21,17 @@ namespace RenderHeads.Media.AVProVideo
         void Seek(float timeMs);
         float GetCurrentTimeMs();
         bool IsPlaying();
-        bool IsPaused();
-        bool IsFinished();
         bool IsBuffering();
-        bool CanPlay();
-        bool HasMetaData();
-        void Play();
         void Pause();
-        void Stop();
-        void Rewind();
-        void SetLooping(bool looping);
-        bool IsLooping();
         void SetPlaybackRate(float rate);
         float GetPlaybackRate();
         void SetVolume(float volume);
         float GetVolume();
-        void MuteAudio(bool mute);
-        bool IsMuted();
     }
 
     public interface IMediaInfo
     {
         float GetDuration();
-        int GetVideoWidth();
-        int GetVideoHeight();
-        bool HasVideo();
-        bool HasAudio();
     }
 
     public interface IMediaProducer
@@ -64,9 +49,7 @@ namespace RenderHeads.Media.AVProVideo
         public string m_VideoPath;
         public bool m_AutoOpen = true;
         public bool m_AutoStart = true;
-        public bool m_Loop;
         public float m_Volume = 1f;
-        public bool m_Muted;
         public float m_PlaybackRate = 1f;
         [SerializeField] MediaPlayerEvent m_events = new MediaPlayerEvent();
 
@@ -83,7 +66,6 @@ namespace RenderHeads.Media.AVProVideo
         public IMediaControl Control { get { return this; } }
         public IMediaInfo Info { get { return this; } }
         public IMediaProducer TextureProducer { get { return this; } }
-        public bool VideoOpened { get { return phase != Phase.Closed; } }
         bool Loaded { get { return phase == Phase.Ready || phase == Phase.Open; } }
         bool Opening { get { return phase == Phase.Buffering || phase == Phase.Loaded; } }
 
@@ -160,12 +142,6 @@ namespace RenderHeads.Media.AVProVideo
         // As AVPro on desktop: Stop halts playback and keeps the position.
         public void Stop() { Pause(); }
 
-        public void Rewind(bool pause)
-        {
-            if (pause) Pause();
-            Seek(0f);
-        }
-
         // No decoder: seeks to the time (as the plug-in does) and gives a blank texture of the video's size.
         public Texture2D ExtractFrame(Texture2D target, float timeSeconds = -1f, bool accurateSeek = true, int timeoutMs = 1000)
         {
@@ -229,7 +205,6 @@ namespace RenderHeads.Media.AVProVideo
             timeMs += Time.deltaTime * 1000f * m_PlaybackRate;
             if (timeMs < 0f) timeMs = 0f;
             if (timeMs < durationMs) return;
-            if (m_Loop && durationMs > 0f) { timeMs %= durationMs; return; }
             timeMs = durationMs;
             playing = false;
             finished = true;
@@ -269,7 +244,6 @@ namespace RenderHeads.Media.AVProVideo
             }
         }
 
-        // IMediaControl
         public void Seek(float ms)
         {
             timeMs = Math.Clamp(ms, 0f, durationMs);
@@ -277,29 +251,14 @@ namespace RenderHeads.Media.AVProVideo
         }
         public float GetCurrentTimeMs() { return timeMs; }
         public bool IsPlaying() { return Loaded && playing; }
-        public bool IsPaused() { return Loaded && !playing; }
-        public bool IsFinished() { return Loaded && finished; }
         public bool IsBuffering() { return phase == Phase.Buffering; }
-        public bool CanPlay() { return Loaded; }
-        public bool HasMetaData() { return Loaded; }
-        void IMediaControl.Rewind() { Seek(0f); }
-        public void SetLooping(bool looping) { m_Loop = looping; }
-        public bool IsLooping() { return m_Loop; }
         public void SetPlaybackRate(float rate) { m_PlaybackRate = rate; }
         public float GetPlaybackRate() { return m_PlaybackRate; }
         public void SetVolume(float volume) { m_Volume = Math.Clamp(volume, 0f, 1f); }
         public float GetVolume() { return m_Volume; }
-        public void MuteAudio(bool mute) { m_Muted = mute; }
-        public bool IsMuted() { return m_Muted; }
 
-        // IMediaInfo (duration in ms)
         public float GetDuration() { return durationMs; }
-        public int GetVideoWidth() { return Width; }
-        public int GetVideoHeight() { return Height; }
-        public bool HasVideo() { return media != null && media.HasVideo; }
-        public bool HasAudio() { return media != null && media.HasAudio; }
 
-        // IMediaProducer: the (blank) video texture once the first frame is ready.
         public Texture GetTexture(int index = 0) { return phase == Phase.Open ? texture : null; }
     }
 }

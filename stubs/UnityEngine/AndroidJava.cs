@@ -39,7 +39,6 @@ namespace UnityEngine
 
         public void Call(string methodName, params object[] args) => Invoke<object>("Call", methodName, args);
         public T Call<T>(string methodName, params object[] args) => Invoke<T>("Call", methodName, args);
-        public void CallStatic(string methodName, params object[] args) => Invoke<object>("CallStatic", methodName, args);
         public T CallStatic<T>(string methodName, params object[] args) => Invoke<T>("CallStatic", methodName, args);
         public T GetStatic<T>(string fieldName) => Invoke<T>("GetStatic", fieldName, null);
 

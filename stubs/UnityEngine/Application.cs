@@ -49,7 +49,6 @@ namespace UnityEngine
         public static void LogWarning(object message) => Write(LogType.Warning, message);
         public static void LogError(object message) => Write(LogType.Error, message);
         public static void LogFormat(string format, params object[] args) => Write(LogType.Log, Format(format, args));
-        public static void LogWarningFormat(string format, params object[] args) => Write(LogType.Warning, Format(format, args));
         public static void LogErrorFormat(string format, params object[] args) => Write(LogType.Error, Format(format, args));
         public static void LogException(Exception exception) => Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace);
 

@@ -3,7 +3,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -24,7 +23,6 @@ namespace UnityEngine
         public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => m_GameObject.GetComponentInParent<T>();
     }
 
     public class Behaviour : Component
@@ -59,10 +57,6 @@ namespace UnityEngine
             return Scheduler.Start(this, routine);
         }
         public void StopCoroutine(Coroutine routine) { if (routine != null && routine.m_Owner == this) Scheduler.Stop(routine); }
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (var c in Scheduler.s_Running.Where(c => c.m_Owner == this && c.m_Routine == routine).ToArray()) Scheduler.Stop(c);
-        }
         public void StopAllCoroutines() => Scheduler.StopAll(this);
     }
 

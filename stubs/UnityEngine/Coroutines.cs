@@ -16,12 +16,9 @@ namespace UnityEngine
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-    public abstract class CustomYieldInstruction : IEnumerator
+    public abstract class CustomYieldInstruction
     {
         public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public virtual void Reset() { }
     }
 
     public sealed class Coroutine : YieldInstruction
@@ -50,7 +47,6 @@ namespace UnityEngine
             return c;
         }
 
-        // Runs the coroutine to its next yield and records what it waits for.
         static void Step(Coroutine c)
         {
             while (!c.m_Done)
@@ -98,7 +94,7 @@ namespace UnityEngine
             foreach (var c in s_Running.Where(c => ReferenceEquals(c.m_Owner, owner)).ToArray()) Stop(c);
         }
 
-        // After LateUpdate: coroutines waiting on null, WaitForSeconds or a CustomYieldInstruction.
+        // After Update: coroutines waiting on null, WaitForSeconds or a CustomYieldInstruction.
         internal static void ResumePhase()
         {
             foreach (var c in s_Running.ToArray())

@@ -38,7 +38,6 @@ namespace UnityEngine
             RefreshActiveTree();
         }
 
-        // Runs Awake/OnEnable or OnDisable where the active-in-hierarchy state changed (self, then children).
         internal void RefreshActiveTree()
         {
             if (m_Destroyed || m_Destroying) return;
@@ -111,12 +110,6 @@ namespace UnityEngine
             foreach (var ch in go.m_Transform.m_Children)
                 if (Collect(ch.gameObject, includeInactive, list, firstOnly)) return true;
             return false;
-        }
-        public T GetComponentInParent<T>()
-        {
-            for (var t = m_Transform; t != null; t = t.m_Parent)
-                if (t.gameObject.activeInHierarchy && t.gameObject.GetComponent<T>() is T found && found != null) return found;
-            return default;
         }
     }
 }

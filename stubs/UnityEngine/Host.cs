@@ -4,14 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum KeyCode
-    {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        Delete = 127, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276,
-        RightShift = 303, LeftShift = 304, RightControl = 305, LeftControl = 306, RightAlt = 307, LeftAlt = 308,
-    }
+    public enum KeyCode { RightShift = 303, LeftShift = 304 }
 
     public static class Input
     {
@@ -38,11 +31,10 @@ namespace UnityEngine
         internal static void ResetHost() { SetResolution(1920, 1080, false); sleepTimeout = SleepTimeout.SystemSetting; }
     }
 
-    public enum CursorMode { Auto = 0, ForceSoftware = 1 }
+    public enum CursorMode { Auto = 0 }
 
     public static class Cursor
     {
-        // Stub-only: the texture last set (null = the system's default cursor).
         public static Texture2D current { get; internal set; }
         public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) => current = texture;
     }

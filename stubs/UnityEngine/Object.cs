@@ -15,7 +15,6 @@ namespace UnityEngine
         public string name { get => GetName(); set => SetName(value); }
         internal virtual string GetName() => m_Name;
         internal virtual void SetName(string value) => m_Name = value;
-        public int GetInstanceID() => m_InstanceID;
         public override string ToString() => name + " (" + GetType().FullName + ")";
         public override int GetHashCode() => m_InstanceID;
         public override bool Equals(object other) => other is Object o ? this == o : other == null && m_Destroyed;
@@ -25,7 +24,6 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) => !(a == b);
         public static implicit operator bool(Object o) => !IsNull(o);
 
-        // What happens to a plain (non-GameObject, non-Component) object when it is destroyed.
         internal virtual void OnObjectDestroyed() { }
 
         static readonly List<Object> s_PendingDestroy = new List<Object>();

@@ -9,15 +9,12 @@ namespace UnityEngine
     {
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
-        public static int frameCount => PlayerLoop.FrameCount;
     }
 
     public static class PlayerLoop
     {
         public const float TimeStep = 0.02f;
         public static int FrameCount;
-        // Other stand-ins (same assembly) hook here to put their static state back on Reset.
-        internal static event Action Resetting;
 
         public static void Frame()
         {
@@ -33,7 +30,6 @@ namespace UnityEngine
                 if (Lifecycle.Call(b, "Start") is IEnumerator routine && b.isActiveAndEnabled) b.StartCoroutine(routine);
             }
             foreach (var b in all) if (b && b.m_Started && b.isActiveAndEnabled) Lifecycle.Call(b, "Update");
-            foreach (var b in all) if (b && b.m_Started && b.isActiveAndEnabled) Lifecycle.Call(b, "LateUpdate");
             Scheduler.ResumePhase();
             Scheduler.EndOfFramePhase();
             Object.ProcessPendingDestroys();
@@ -60,16 +56,13 @@ namespace UnityEngine
             GameObject.s_All.Clear();
             FrameCount = 0;
             Time.time = Time.deltaTime = 0f;
-            var es = Type.GetType("UnityEngine.EventSystems.EventSystem");
-            es?.GetProperty("current")?.SetValue(null, null);
-            es?.GetField("current")?.SetValue(null, null);
+            EventSystems.EventSystem.m_EventSystems.Clear();
             Application.ResetHost();
             Input.ResetHost();
             Screen.ResetHost();
             Cursor.current = null;
             WebCamTexture.devices = new WebCamDevice[0];
             PlayerPrefs.Reload();
-            Resetting?.Invoke();
         }
     }
 }

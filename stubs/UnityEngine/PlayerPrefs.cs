@@ -42,14 +42,9 @@ namespace UnityEngine
         internal static void Reload() => s_Store = null;
         static void Remove(string key) { Values.ints.Remove(key); Values.floats.Remove(key); Values.strings.Remove(key); }
         public static void SetInt(string key, int value) { Remove(key); Values.ints[key] = value; Save(); }
-        public static void SetFloat(string key, float value) { Remove(key); Values.floats[key] = value; Save(); }
         public static void SetString(string key, string value) { Remove(key); Values.strings[key] = value ?? ""; Save(); }
         public static int GetInt(string key, int defaultValue = 0) => Values.ints.TryGetValue(key, out var v) ? v : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) => Values.floats.TryGetValue(key, out var v) ? v : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Values.strings.TryGetValue(key, out var v) ? v : defaultValue;
-        public static bool HasKey(string key) => Values.ints.ContainsKey(key) || Values.floats.ContainsKey(key) || Values.strings.ContainsKey(key);
-        public static void DeleteKey(string key) { Remove(key); Save(); }
-        public static void DeleteAll() { s_Store = new Store(); Save(); }
 
         public static void Save()
         {

@@ -2,9 +2,9 @@
 // (stubs/: no Unity here; nothing is drawn: a CanvasRenderer only holds the colour a graphic shows).
 namespace UnityEngine
 {
-    public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+    public enum RenderMode { ScreenSpaceOverlay = 0 }
+    public enum TextAnchor { UpperLeft }
+    public enum FontStyle { Normal }
     public enum HorizontalWrapMode { Wrap, Overflow }
     public enum VerticalWrapMode { Truncate, Overflow }
 
@@ -19,11 +19,10 @@ namespace UnityEngine
     public sealed class CanvasGroup : Behaviour
     {
         [SerializeField] float m_Alpha = 1f;
-        [SerializeField] bool m_Interactable = true, m_BlocksRaycasts = true, m_IgnoreParentGroups;
+        [SerializeField] bool m_Interactable = true, m_BlocksRaycasts = true;
         public float alpha { get => m_Alpha; set => m_Alpha = Mathf.Clamp01(value); }
         public bool interactable { get => m_Interactable; set => m_Interactable = value; }
         public bool blocksRaycasts { get => m_BlocksRaycasts; set => m_BlocksRaycasts = value; }
-        public bool ignoreParentGroups { get => m_IgnoreParentGroups; set => m_IgnoreParentGroups = value; }
     }
 
     public sealed class CanvasRenderer : Component
@@ -34,17 +33,7 @@ namespace UnityEngine
         public float GetAlpha() => m_Color.a;
     }
 
-    [System.Serializable]
-    public class RectOffset
-    {
-        [SerializeField] int m_Left, m_Right, m_Top, m_Bottom;
-        public RectOffset() { }
-        public RectOffset(int left, int right, int top, int bottom) { m_Left = left; m_Right = right; m_Top = top; m_Bottom = bottom; }
-        public int left { get => m_Left; set => m_Left = value; }
-        public int right { get => m_Right; set => m_Right = value; }
-        public int top { get => m_Top; set => m_Top = value; }
-        public int bottom { get => m_Bottom; set => m_Bottom = value; }
-    }
+    public class RectOffset { }
 
     public sealed class Camera : Behaviour { }
 

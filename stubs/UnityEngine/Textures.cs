@@ -1,18 +1,17 @@
-// Stand-in for Unity's textures (stubs/: no Unity here): Texture, Texture2D (blank pixels), Sprite, Font, and
+// Stand-in for Unity's textures (stubs/: no Unity here): Texture, Texture2D (blank pixels), Sprite, and
 // WebCamTexture/WebCamDevice whose devices are set by the host.
-using System;
 using System.Linq;
 
 namespace UnityEngine
 {
-    public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
-    public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
+    public enum FilterMode { Bilinear = 1 }
+    public enum TextureWrapMode { Clamp = 1 }
 
     public class Texture : Object
     {
         internal int m_Width, m_Height;
-        public virtual int width => m_Width;
-        public virtual int height => m_Height;
+        public int width => m_Width;
+        public int height => m_Height;
     }
 
     public class Texture2D : Texture
@@ -27,11 +26,8 @@ namespace UnityEngine
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, name = texture ? texture.name : "" };
     }
 
-    public class Font : Object { }
-
     public struct WebCamDevice
     {
-        // Stub-only constructor: the host lists the machine's webcams with it.
         public WebCamDevice(string name) { this.name = name; }
         public string name { get; }
     }

@@ -19,9 +19,7 @@ namespace UnityEngine
         internal Quaternion m_LocalRotation = Quaternion.identity;
         internal Vector3 m_LocalScale = Vector3.one;
 
-        protected Transform() { }
-
-        public Transform parent { get => m_Parent; set => SetParent(value); }
+        public Transform parent => m_Parent;
         public Transform root { get { var t = this; while (t.m_Parent != null) t = t.m_Parent; return t; } }
         public int childCount => m_Children.Count;
 
@@ -71,13 +69,12 @@ namespace UnityEngine
             Siblings.Remove(this);
             Siblings.Insert(Mathf.Clamp(index, 0, Siblings.Count), this);
         }
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
 
         public IEnumerator GetEnumerator() => m_Children.ToArray().GetEnumerator();
 
-        public Vector3 localPosition { get => m_LocalPosition; set => m_LocalPosition = value; }
-        public Quaternion localRotation { get => m_LocalRotation; set => m_LocalRotation = value.Normalized(); }
+        public Vector3 localPosition { set => m_LocalPosition = value; }
+        public Quaternion localRotation { set => m_LocalRotation = value.Normalized(); }
         public Vector3 localScale { get => m_LocalScale; set => m_LocalScale = value; }
         public Vector3 position
         {

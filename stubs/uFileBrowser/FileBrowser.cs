@@ -18,11 +18,10 @@ namespace uFileBrowser
         [Serializable]
         public class BookMark
         {
-            public enum BookmarkType { Custom, Home, Desktop, Documents, Drive }
+            public enum BookmarkType { Custom }
             public string Name;
             public BookmarkType Type;
             public string Path;
-            public BookMark() { }
             public BookMark(string name, BookmarkType type, string path) { Name = name; Type = type; Path = path; }
         }
 
@@ -38,25 +37,16 @@ namespace uFileBrowser
         public BookMarkList m_BookMarkList = new BookMarkList();
         public string DefaultPath;
         [SerializeField] string currentPath;
-        [SerializeField] string title;
         [SerializeField] InputField nameInput;
         [SerializeField] Dropdown fileTypeDropdown;
         [NonSerialized] string selected;
-        [NonSerialized] bool wired, folderSearch = true;
+        [NonSerialized] bool wired;
 
         public InputField m_NameInput { get { return nameInput != null ? nameInput : (nameInput = Part<InputField>("NameInput")); } }
         public Dropdown m_FileTypeDropDpwn { get { return fileTypeDropdown != null ? fileTypeDropdown : (fileTypeDropdown = Part<Dropdown>("FileType")); } }
-        public string CurrentPath { get { return currentPath; } }
-        public string SelectedFile { get { return selected; } }
-        public bool FolderSearch { get { return folderSearch; } }
+        public string Title { set { Part<Text>("Title").text = value; } }
 
-        public string Title
-        {
-            get { return title; }
-            set { title = value; Part<Text>("Title").text = value; }
-        }
-
-        public void setFolderSearch(bool search) { folderSearch = search; }
+        public void setFolderSearch(bool search) { }
 
         public void setPath(string path)
         {
@@ -124,7 +114,6 @@ namespace uFileBrowser
             m_NameInput.text = Path.GetFileName(file);
         }
 
-        // Lists the current folder's subfolders and the files matching the selected file type, and the bookmarks.
         public void Refresh()
         {
             Transform files = Clear("Files");

@@ -10,25 +10,14 @@ namespace UnityEngine.EventSystems
         protected virtual void OnEnable() { }
         protected virtual void Start() { }
         protected virtual void OnDisable() { }
-        protected virtual void OnDestroy() { }
         public virtual bool IsActive() { return isActiveAndEnabled; }
-        public bool IsDestroyed() { return this == null; }
     }
 
     public class EventSystem : UIBehaviour
     {
-        static readonly List<EventSystem> m_EventSystems = new List<EventSystem>();
+        internal static readonly List<EventSystem> m_EventSystems = new List<EventSystem>();
 
-        // The first enabled event system; setting null forgets them all (PlayerLoop.Reset).
-        public static EventSystem current
-        {
-            get { return m_EventSystems.Count > 0 ? m_EventSystems[0] : null; }
-            set
-            {
-                if (value == null) { m_EventSystems.Clear(); return; }
-                if (m_EventSystems.Remove(value)) m_EventSystems.Insert(0, value);
-            }
-        }
+        public static EventSystem current { get { return m_EventSystems.Count > 0 ? m_EventSystems[0] : null; } }
 
         [SerializeField] private int m_DragThreshold = 10;
         private GameObject m_CurrentSelected;
@@ -72,18 +61,14 @@ namespace UnityEngine.EventSystems
         public virtual Vector2 mousePosition { get { return Input.mousePosition; } }
     }
 
-    [RequireComponent(typeof(EventSystem))]
     public abstract class BaseInputModule : UIBehaviour
     {
         private BaseInput m_DefaultInput;
-        [SerializeField] protected BaseInput m_InputOverride;
 
-        public BaseInput inputOverride { get { return m_InputOverride; } set { m_InputOverride = value; } }
         public BaseInput input
         {
             get
             {
-                if (m_InputOverride != null) return m_InputOverride;
                 if (m_DefaultInput == null)
                 {
                     m_DefaultInput = GetComponent<BaseInput>();
@@ -92,12 +77,7 @@ namespace UnityEngine.EventSystems
                 return m_DefaultInput;
             }
         }
-        protected EventSystem eventSystem { get { return GetComponent<EventSystem>(); } }
-        public abstract void Process();
     }
 
-    public class StandaloneInputModule : BaseInputModule
-    {
-        public override void Process() { } // pointer input comes from the host (example/) via ExecuteEvents
-    }
+    public class StandaloneInputModule : BaseInputModule { }
 }

@@ -15,7 +15,7 @@ namespace UnityEngine.EventSystems
     public class EventTrigger : MonoBehaviour,
         IPointerEnterHandler, IPointerExitHandler, IPointerDownHandler, IPointerUpHandler, IPointerClickHandler,
         IInitializePotentialDragHandler, IBeginDragHandler, IDragHandler, IEndDragHandler, IDropHandler, IScrollHandler,
-        IUpdateSelectedHandler, ISelectHandler, IDeselectHandler, IMoveHandler, ISubmitHandler, ICancelHandler
+        ISelectHandler, IDeselectHandler
     {
         [Serializable] public class TriggerEvent : UnityEvent<BaseEventData> { }
 
@@ -31,7 +31,6 @@ namespace UnityEngine.EventSystems
         public List<Entry> triggers
         {
             get { if (m_Delegates == null) m_Delegates = new List<Entry>(); return m_Delegates; }
-            set { m_Delegates = value; }
         }
 
         private void Execute(EventTriggerType id, BaseEventData eventData)

@@ -44,16 +44,9 @@ namespace UnityEngine.Events
         }
 
         public void AddPersistentListener(UnityAction call) { AddPersistentCall(call, null); }
-        public void AddPersistentListener(UnityAction<int> call, int argument) { AddPersistentCall(call, argument); }
-        public void AddPersistentListener(UnityAction<float> call, float argument) { AddPersistentCall(call, argument); }
         public void AddPersistentListener(UnityAction<string> call, string argument) { AddPersistentCall(call, argument); }
         public void AddPersistentListener(UnityAction<bool> call, bool argument) { AddPersistentCall(call, argument); }
         public void AddPersistentListener<T>(UnityAction<T> call, T argument) where T : Object { AddPersistentCall(call, argument); }
-
-        public int GetPersistentEventCount() { return m_PersistentCalls.Count; }
-        public Object GetPersistentTarget(int index) { return m_PersistentCalls[index].target as Object; }
-        public string GetPersistentMethodName(int index) { return m_PersistentCalls[index].method.Name; }
-        public void RemovePersistentListener(int index) { m_PersistentCalls.RemoveAt(index); }
 
         protected void InvokePersistent(params object[] args)
         {
@@ -66,7 +59,6 @@ namespace UnityEngine.Events
             }
         }
 
-        // Snapshot of the runtime listeners whose target is not destroyed (the subclasses call them typed).
         protected List<T> RuntimeCalls<T>() where T : Delegate
         {
             var list = new List<T>();
@@ -96,7 +88,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { AddCall(call); }
-        public void RemoveListener(UnityAction call) { RemoveCall(call); }
         public void Invoke() { InvokePersistent(); foreach (var c in RuntimeCalls<UnityAction>()) c(); }
     }
 
@@ -104,18 +95,8 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { AddCall(call); }
-        public void RemoveListener(UnityAction<T0> call) { RemoveCall(call); }
         public void AddPersistentListener(UnityAction<T0> call) { AddPersistentCall(call, null); }
         public void Invoke(T0 arg0) { InvokePersistent(arg0); foreach (var c in RuntimeCalls<UnityAction<T0>>()) c(arg0); }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1> call) { AddCall(call); }
-        public void RemoveListener(UnityAction<T0, T1> call) { RemoveCall(call); }
-        public void AddPersistentListener(UnityAction<T0, T1> call) { AddPersistentCall(call, null); }
-        public void Invoke(T0 arg0, T1 arg1) { InvokePersistent(arg0, arg1); foreach (var c in RuntimeCalls<UnityAction<T0, T1>>()) c(arg0, arg1); }
     }
 
     [Serializable]

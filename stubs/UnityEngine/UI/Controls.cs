@@ -10,43 +10,25 @@ namespace UnityEngine.UI
     [RequireComponent(typeof(RectTransform))]
     public class Slider : Selectable
     {
-        public enum Direction { LeftToRight, RightToLeft, BottomToTop, TopToBottom }
         [Serializable] public class SliderEvent : UnityEvent<float> { }
 
         [SerializeField] private float m_MinValue = 0f;
         [SerializeField] private float m_MaxValue = 1f;
-        [SerializeField] private bool m_WholeNumbers = false;
         [SerializeField] protected float m_Value;
         [SerializeField] private SliderEvent m_OnValueChanged = new SliderEvent();
 
-        [field: SerializeField] public RectTransform fillRect { get; set; }
-        [field: SerializeField] public RectTransform handleRect { get; set; }
-        [field: SerializeField] public Direction direction { get; set; }
         public float minValue { get { return m_MinValue; } set { if (m_MinValue != value) { m_MinValue = value; Set(m_Value); } } }
         public float maxValue { get { return m_MaxValue; } set { if (m_MaxValue != value) { m_MaxValue = value; Set(m_Value); } } }
-        public bool wholeNumbers { get { return m_WholeNumbers; } set { if (m_WholeNumbers != value) { m_WholeNumbers = value; Set(m_Value); } } }
-        public virtual float value { get { return wholeNumbers ? MathF.Round(m_Value) : m_Value; } set { Set(value); } }
-        public SliderEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
+        public float value { get { return m_Value; } set { Set(value); } }
+        public SliderEvent onValueChanged { get { return m_OnValueChanged; } }
 
-        public float normalizedValue
-        {
-            get { return minValue == maxValue ? 0f : Math.Clamp((value - minValue) / (maxValue - minValue), 0f, 1f); }
-            set { this.value = minValue + (maxValue - minValue) * Math.Clamp(value, 0f, 1f); }
-        }
-
-        public virtual void SetValueWithoutNotify(float input) { Set(input, false); }
+        public void SetValueWithoutNotify(float input) { Set(input, false); }
 
         protected override void OnEnable() { base.OnEnable(); Set(m_Value, false); }
 
-        float ClampValue(float input)
+        private void Set(float input, bool sendCallback = true)
         {
-            float v = Math.Clamp(input, minValue, maxValue);
-            return wholeNumbers ? MathF.Round(v) : v;
-        }
-
-        protected virtual void Set(float input, bool sendCallback = true)
-        {
-            float newValue = ClampValue(input);
+            float newValue = Math.Clamp(input, minValue, maxValue);
             if (m_Value == newValue) return;
             m_Value = newValue;
             if (sendCallback) m_OnValueChanged.Invoke(newValue);
@@ -55,52 +37,47 @@ namespace UnityEngine.UI
 
     public class Scrollbar : Selectable
     {
-        public enum Direction { LeftToRight, RightToLeft, BottomToTop, TopToBottom }
+        public enum Direction { LeftToRight, BottomToTop }
 
         [SerializeField] private float m_Value;
 
-        [field: SerializeField] public RectTransform handleRect { get; set; }
-        [field: SerializeField] public Direction direction { get; set; }
+        public RectTransform handleRect { get; set; }
+        public Direction direction { get; set; }
         public float value { get { return m_Value; } set { m_Value = Math.Clamp(value, 0f, 1f); } }
     }
 
-    public class InputField : Selectable, IPointerClickHandler, ISubmitHandler
+    public class InputField : Selectable, IPointerClickHandler
     {
         [Serializable] public class SubmitEvent : UnityEvent<string> { }
         [Serializable] public class OnChangeEvent : UnityEvent<string> { }
 
         [SerializeField] protected Text m_TextComponent;
-        [SerializeField] protected Graphic m_Placeholder;
-        [SerializeField] private int m_CharacterLimit = 0;
         [SerializeField] private SubmitEvent m_OnEndEdit = new SubmitEvent();
         [SerializeField] private OnChangeEvent m_OnValueChanged = new OnChangeEvent();
         [SerializeField] protected string m_Text = string.Empty;
         private bool m_AllowInput;
-        private string m_OriginalText = string.Empty;
 
-        public Text textComponent { get { return m_TextComponent; } set { m_TextComponent = value; UpdateLabel(); } }
-        public Graphic placeholder { get { return m_Placeholder; } set { m_Placeholder = value; UpdateLabel(); } }
-        public int characterLimit { get { return m_CharacterLimit; } set { m_CharacterLimit = Math.Max(0, value); SetText(m_Text, true); } }
-        public SubmitEvent onEndEdit { get { return m_OnEndEdit; } set { m_OnEndEdit = value; } }
-        public OnChangeEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
+        public Text textComponent { set { m_TextComponent = value; UpdateLabel(); } }
+        public SubmitEvent onEndEdit { get { return m_OnEndEdit; } }
+        public OnChangeEvent onValueChanged { get { return m_OnValueChanged; } }
         public bool isFocused { get { return m_AllowInput; } }
-        public string text { get { return m_Text; } set { SetText(value, true); } }
-        public void SetTextWithoutNotify(string input) { SetText(input, false); }
 
-        protected void SetText(string value, bool sendCallback)
+        public string text
         {
-            value = value == null ? string.Empty : value.Replace("\0", string.Empty);
-            if (m_CharacterLimit > 0 && value.Length > m_CharacterLimit) value = value.Substring(0, m_CharacterLimit);
-            if (m_Text == value) return;
-            m_Text = value;
-            UpdateLabel();
-            if (sendCallback) m_OnValueChanged.Invoke(m_Text);
+            get { return m_Text; }
+            set
+            {
+                value = value == null ? string.Empty : value.Replace("\0", string.Empty);
+                if (m_Text == value) return;
+                m_Text = value;
+                UpdateLabel();
+                m_OnValueChanged.Invoke(m_Text);
+            }
         }
 
         protected void UpdateLabel()
         {
             if (m_TextComponent != null) m_TextComponent.text = m_Text;
-            if (m_Placeholder != null) m_Placeholder.enabled = string.IsNullOrEmpty(m_Text);
         }
 
         protected override void OnEnable() { base.OnEnable(); if (m_Text == null) m_Text = string.Empty; UpdateLabel(); }
@@ -110,7 +87,7 @@ namespace UnityEngine.UI
         public void ActivateInputField()
         {
             if (!IsActive() || !IsInteractable()) return;
-            if (!m_AllowInput) { m_AllowInput = true; m_OriginalText = m_Text; UpdateLabel(); }
+            if (!m_AllowInput) { m_AllowInput = true; UpdateLabel(); }
             var es = EventSystem.current;
             if (es != null && es.currentSelectedGameObject != gameObject && !es.alreadySelecting) es.SetSelectedGameObject(gameObject);
         }
@@ -132,12 +109,6 @@ namespace UnityEngine.UI
             if (eventData.button != PointerEventData.InputButton.Left) return;
             ActivateInputField();
         }
-
-        public virtual void OnSubmit(BaseEventData eventData)
-        {
-            if (!IsActive() || !IsInteractable()) return;
-            if (!isFocused) ActivateInputField();
-        }
     }
 
     [RequireComponent(typeof(RectTransform))]
@@ -148,11 +119,9 @@ namespace UnityEngine.UI
         {
             [SerializeField] private string m_Text;
             [SerializeField] private Sprite m_Image;
-            public string text { get { return m_Text; } set { m_Text = value; } }
-            public Sprite image { get { return m_Image; } set { m_Image = value; } }
-            public OptionData() { }
+            public string text { get { return m_Text; } }
+            public Sprite image { get { return m_Image; } }
             public OptionData(string text) { m_Text = text; }
-            public OptionData(Sprite image) { m_Image = image; }
             public OptionData(string text, Sprite image) { m_Text = text; m_Image = image; }
         }
 
@@ -160,35 +129,33 @@ namespace UnityEngine.UI
 
         [SerializeField] private RectTransform m_Template;
         [SerializeField] private Text m_CaptionText;
-        [SerializeField] private Image m_CaptionImage;
         [SerializeField] private int m_Value;
         [SerializeField] private List<OptionData> m_Options = new List<OptionData>();
         [SerializeField] private DropdownEvent m_OnValueChanged = new DropdownEvent();
 
-        public RectTransform template { get { return m_Template; } set { m_Template = value; RefreshShownValue(); } }
-        public Text captionText { get { return m_CaptionText; } set { m_CaptionText = value; RefreshShownValue(); } }
-        public Image captionImage { get { return m_CaptionImage; } set { m_CaptionImage = value; RefreshShownValue(); } }
-        [field: SerializeField] public Text itemText { get; set; }
-        [field: SerializeField] public Image itemImage { get; set; }
-        public List<OptionData> options { get { return m_Options; } set { m_Options = value; RefreshShownValue(); } }
-        public DropdownEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
-        public int value { get { return m_Value; } set { Set(value, true); } }
-        public void SetValueWithoutNotify(int input) { Set(input, false); }
+        public RectTransform template { set { m_Template = value; RefreshShownValue(); } }
+        public Text captionText { set { m_CaptionText = value; RefreshShownValue(); } }
+        public Text itemText { get; set; }
+        public List<OptionData> options { get { return m_Options; } }
+        public DropdownEvent onValueChanged { get { return m_OnValueChanged; } }
 
-        void Set(int input, bool sendCallback)
+        public int value
         {
-            if (m_Options.Count == 0) return;
-            int v = Math.Clamp(input, 0, m_Options.Count - 1);
-            if (v == m_Value) return;
-            m_Value = v;
-            RefreshShownValue();
-            if (sendCallback) m_OnValueChanged.Invoke(m_Value);
+            get { return m_Value; }
+            set
+            {
+                if (m_Options.Count == 0) return;
+                int v = Math.Clamp(value, 0, m_Options.Count - 1);
+                if (v == m_Value) return;
+                m_Value = v;
+                RefreshShownValue();
+                m_OnValueChanged.Invoke(m_Value);
+            }
         }
 
         protected override void Awake()
         {
             base.Awake();
-            if (m_CaptionImage != null) m_CaptionImage.enabled = m_CaptionImage.sprite != null;
             if (m_Template != null) m_Template.gameObject.SetActive(false);
         }
 
@@ -198,37 +165,30 @@ namespace UnityEngine.UI
         {
             OptionData data = m_Options.Count > 0 ? m_Options[Math.Clamp(m_Value, 0, m_Options.Count - 1)] : null;
             if (m_CaptionText != null) m_CaptionText.text = data != null && data.text != null ? data.text : "";
-            if (m_CaptionImage != null)
-            {
-                m_CaptionImage.sprite = data != null ? data.image : null;
-                m_CaptionImage.enabled = m_CaptionImage.sprite != null;
-            }
         }
 
         public void AddOptions(List<OptionData> options) { m_Options.AddRange(options); RefreshShownValue(); }
         public void AddOptions(List<string> options) { foreach (var s in options) m_Options.Add(new OptionData(s)); RefreshShownValue(); }
-        public void AddOptions(List<Sprite> options) { foreach (var s in options) m_Options.Add(new OptionData(s)); RefreshShownValue(); }
         public void ClearOptions() { m_Options.Clear(); m_Value = 0; RefreshShownValue(); }
     }
 
-    [RequireComponent(typeof(RectTransform))]
     public class ScrollRect : UIBehaviour
     {
-        public enum MovementType { Unrestricted, Elastic, Clamped }
-        public enum ScrollbarVisibility { Permanent, AutoHide, AutoHideAndExpandViewport }
+        public enum MovementType { Elastic, Clamped }
+        public enum ScrollbarVisibility { AutoHide }
 
-        [field: SerializeField] public RectTransform content { get; set; }
-        [field: SerializeField] public RectTransform viewport { get; set; }
-        [field: SerializeField] public bool horizontal { get; set; } = true;
-        [field: SerializeField] public bool vertical { get; set; } = true;
-        [field: SerializeField] public MovementType movementType { get; set; } = MovementType.Elastic;
-        [field: SerializeField] public float elasticity { get; set; } = 0.1f;
-        [field: SerializeField] public bool inertia { get; set; } = true;
-        [field: SerializeField] public float decelerationRate { get; set; } = 0.135f;
-        [field: SerializeField] public float scrollSensitivity { get; set; } = 1f;
-        [field: SerializeField] public Scrollbar horizontalScrollbar { get; set; }
-        [field: SerializeField] public Scrollbar verticalScrollbar { get; set; }
-        [field: SerializeField] public ScrollbarVisibility horizontalScrollbarVisibility { get; set; }
-        [field: SerializeField] public ScrollbarVisibility verticalScrollbarVisibility { get; set; }
+        public RectTransform content { get; set; }
+        public RectTransform viewport { get; set; }
+        public bool horizontal { get; set; }
+        public bool vertical { get; set; }
+        public MovementType movementType { get; set; }
+        public float elasticity { get; set; }
+        public bool inertia { get; set; }
+        public float decelerationRate { get; set; }
+        public float scrollSensitivity { get; set; }
+        public Scrollbar horizontalScrollbar { get; set; }
+        public Scrollbar verticalScrollbar { get; set; }
+        public ScrollbarVisibility horizontalScrollbarVisibility { get; set; }
+        public ScrollbarVisibility verticalScrollbarVisibility { get; set; }
     }
 }

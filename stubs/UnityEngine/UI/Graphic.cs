@@ -10,10 +10,9 @@ namespace UnityEngine.UI
         [SerializeField] private Color m_Color = Color.white;
         private CanvasRenderer m_CanvasRenderer;
 
-        public virtual Color color { get { return m_Color; } set { m_Color = value; SetVerticesDirty(); } }
-        [field: SerializeField] public virtual bool raycastTarget { get; set; } = true;
+        public Color color { get { return m_Color; } set { m_Color = value; } }
+        public bool raycastTarget { get; set; }
         public RectTransform rectTransform { get { return GetComponent<RectTransform>(); } }
-        public Canvas canvas { get { return GetComponentInParent<Canvas>(); } }
         public CanvasRenderer canvasRenderer
         {
             get
@@ -28,18 +27,12 @@ namespace UnityEngine.UI
         }
         public virtual Texture mainTexture { get { return null; } }
 
-        public virtual void SetAllDirty() { SetLayoutDirty(); SetVerticesDirty(); SetMaterialDirty(); }
-        public virtual void SetLayoutDirty() { }
-        public virtual void SetVerticesDirty() { }
-        public virtual void SetMaterialDirty() { }
-        public virtual void SetNativeSize() { }
-
-        public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha)
+        public void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha)
         {
             CrossFadeColor(targetColor, duration, ignoreTimeScale, useAlpha, true);
         }
 
-        public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha, bool useRGB)
+        public void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha, bool useRGB)
         {
             if (!useRGB && !useAlpha) return;
             Color c = canvasRenderer.GetColor();
@@ -48,45 +41,40 @@ namespace UnityEngine.UI
             canvasRenderer.SetColor(c);
         }
 
-        public virtual void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
+        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
         {
             CrossFadeColor(new Color(1f, 1f, 1f, alpha), duration, ignoreTimeScale, true, false);
         }
     }
 
-    public abstract class MaskableGraphic : Graphic
-    {
-        [field: SerializeField] public bool maskable { get; set; } = true;
-    }
+    public abstract class MaskableGraphic : Graphic { }
 
     public class Image : MaskableGraphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
+        public enum Type { }
 
         [SerializeField] private Sprite m_Sprite;
 
-        public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; SetAllDirty(); } }
-        [field: SerializeField] public Type type { get; set; } = Type.Simple;
-        [field: SerializeField] public bool preserveAspect { get; set; }
-        [field: SerializeField] public bool fillCenter { get; set; } = true;
+        public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
+        public Type type { get; set; }
+        public bool preserveAspect { get; set; }
+        public bool fillCenter { get; set; }
         public override Texture mainTexture { get { return m_Sprite != null ? m_Sprite.texture : null; } }
     }
 
     public class RawImage : MaskableGraphic
     {
         [SerializeField] private Texture m_Texture;
-        [SerializeField] private Rect m_UVRect = new Rect(0f, 0f, 1f, 1f);
 
-        public Texture texture { get { return m_Texture; } set { m_Texture = value; SetMaterialDirty(); } }
-        public Rect uvRect { get { return m_UVRect; } set { m_UVRect = value; } }
+        public Texture texture { set { m_Texture = value; } }
         public override Texture mainTexture { get { return m_Texture; } }
 
-        public override void SetNativeSize()
+        public void SetNativeSize()
         {
             Texture tex = mainTexture;
             if (tex == null || rectTransform == null) return;
             rectTransform.anchorMax = rectTransform.anchorMin;
-            rectTransform.sizeDelta = new Vector2(System.MathF.Round(tex.width * uvRect.width), System.MathF.Round(tex.height * uvRect.height));
+            rectTransform.sizeDelta = new Vector2(tex.width, tex.height);
         }
     }
 
@@ -94,15 +82,13 @@ namespace UnityEngine.UI
     {
         [SerializeField] protected string m_Text = string.Empty;
 
-        public virtual string text { get { return m_Text; } set { m_Text = value ?? string.Empty; SetVerticesDirty(); } }
-        [field: SerializeField] public Font font { get; set; }
-        [field: SerializeField] public int fontSize { get; set; } = 14;
-        [field: SerializeField] public FontStyle fontStyle { get; set; } = FontStyle.Normal;
-        [field: SerializeField] public float lineSpacing { get; set; } = 1f;
-        [field: SerializeField] public bool supportRichText { get; set; } = true;
-        [field: SerializeField] public TextAnchor alignment { get; set; } = TextAnchor.UpperLeft;
-        [field: SerializeField] public HorizontalWrapMode horizontalOverflow { get; set; } = HorizontalWrapMode.Wrap;
-        [field: SerializeField] public VerticalWrapMode verticalOverflow { get; set; } = VerticalWrapMode.Truncate;
-        [field: SerializeField] public bool resizeTextForBestFit { get; set; }
+        public string text { get { return m_Text; } set { m_Text = value ?? string.Empty; } }
+        public int fontSize { get; set; }
+        public FontStyle fontStyle { get; set; }
+        public float lineSpacing { get; set; }
+        public bool supportRichText { get; set; }
+        public TextAnchor alignment { get; set; }
+        public HorizontalWrapMode horizontalOverflow { get; set; }
+        public VerticalWrapMode verticalOverflow { get; set; }
     }
 }

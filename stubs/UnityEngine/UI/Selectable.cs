@@ -9,15 +9,11 @@ namespace UnityEngine.UI
 {
     public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler
     {
-        public enum Transition { None, ColorTint, SpriteSwap, Animation }
+        public enum Transition { None, ColorTint }
 
-        [SerializeField] private Transition m_Transition = Transition.ColorTint;
         [SerializeField] private bool m_Interactable = true;
-        [SerializeField] private Graphic m_TargetGraphic;
 
-        public Transition transition { get { return m_Transition; } set { m_Transition = value; } }
-        public Graphic targetGraphic { get { return m_TargetGraphic; } set { m_TargetGraphic = value; } }
-        public Image image { get { return m_TargetGraphic as Image; } set { m_TargetGraphic = value; } }
+        public Transition transition { get; set; }
 
         public bool interactable
         {
@@ -31,28 +27,14 @@ namespace UnityEngine.UI
             }
         }
 
-        // Like Unity: also false when an enabled CanvasGroup up the parents (until one ignoring its parents) is not interactable.
-        public virtual bool IsInteractable()
+        // Like Unity: also false when an enabled CanvasGroup up the parents is not interactable.
+        public bool IsInteractable()
         {
             if (!m_Interactable) return false;
             for (Transform t = transform; t != null; t = t.parent)
-            {
-                bool stop = false;
                 foreach (var g in t.GetComponents<CanvasGroup>())
-                {
                     if (g.enabled && !g.interactable) return false;
-                    if (g.ignoreParentGroups) stop = true;
-                }
-                if (stop) break;
-            }
             return true;
-        }
-
-        public virtual void Select()
-        {
-            var es = EventSystem.current;
-            if (es == null || es.alreadySelecting) return;
-            es.SetSelectedGameObject(gameObject);
         }
 
         public virtual void OnPointerDown(PointerEventData eventData)
@@ -69,29 +51,21 @@ namespace UnityEngine.UI
         public virtual void OnDeselect(BaseEventData eventData) { }
     }
 
-    public class Button : Selectable, IPointerClickHandler, ISubmitHandler
+    public class Button : Selectable, IPointerClickHandler
     {
         [Serializable] public class ButtonClickedEvent : UnityEvent { }
 
         [SerializeField] private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
-        public ButtonClickedEvent onClick { get { return m_OnClick; } set { m_OnClick = value; } }
-
-        private void Press()
-        {
-            if (!IsActive() || !IsInteractable()) return;
-            m_OnClick.Invoke();
-        }
+        public ButtonClickedEvent onClick { get { return m_OnClick; } }
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (eventData.button != PointerEventData.InputButton.Left) return;
-            Press();
+            if (eventData.button != PointerEventData.InputButton.Left || !IsActive() || !IsInteractable()) return;
+            m_OnClick.Invoke();
         }
-
-        public virtual void OnSubmit(BaseEventData eventData) { Press(); }
     }
 
-    public class Toggle : Selectable, IPointerClickHandler, ISubmitHandler
+    public class Toggle : Selectable, IPointerClickHandler
     {
         public enum ToggleTransition { None, Fade }
         [Serializable] public class ToggleEvent : UnityEvent<bool> { }
@@ -104,7 +78,6 @@ namespace UnityEngine.UI
 
         public ToggleGroup group
         {
-            get { return m_Group; }
             set { SetToggleGroup(value, true); PlayEffect(true); }
         }
 
@@ -138,7 +111,7 @@ namespace UnityEngine.UI
             m_IsOn = value;
             if (m_Group != null && m_Group.isActiveAndEnabled && IsActive())
             {
-                if (m_IsOn || (!m_Group.AnyTogglesOn() && !m_Group.allowSwitchOff))
+                if (m_IsOn || !m_Group.AnyTogglesOn())
                 {
                     m_IsOn = true;
                     m_Group.NotifyToggleOn(this, sendCallback);
@@ -154,27 +127,16 @@ namespace UnityEngine.UI
             graphic.CrossFadeAlpha(m_IsOn ? 1f : 0f, instant ? 0f : 0.1f, true);
         }
 
-        private void InternalToggle()
-        {
-            if (!IsActive() || !IsInteractable()) return;
-            isOn = !isOn;
-        }
-
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (eventData.button != PointerEventData.InputButton.Left) return;
-            InternalToggle();
+            if (eventData.button != PointerEventData.InputButton.Left || !IsActive() || !IsInteractable()) return;
+            isOn = !isOn;
         }
-
-        public virtual void OnSubmit(BaseEventData eventData) { InternalToggle(); }
     }
 
     public class ToggleGroup : UIBehaviour
     {
-        [SerializeField] private bool m_AllowSwitchOff = false;
         protected List<Toggle> m_Toggles = new List<Toggle>();
-
-        public bool allowSwitchOff { get { return m_AllowSwitchOff; } set { m_AllowSwitchOff = value; } }
 
         protected override void Start() { EnsureValidState(); base.Start(); }
 
@@ -194,7 +156,7 @@ namespace UnityEngine.UI
 
         public void EnsureValidState()
         {
-            if (!allowSwitchOff && !AnyTogglesOn() && m_Toggles.Count != 0) m_Toggles[0].isOn = true;
+            if (!AnyTogglesOn() && m_Toggles.Count != 0) m_Toggles[0].isOn = true;
             Toggle first = null;
             foreach (var t in m_Toggles.ToArray())
             {
@@ -204,14 +166,5 @@ namespace UnityEngine.UI
         }
 
         public bool AnyTogglesOn() { return m_Toggles.Exists(t => t.isOn); }
-        public IEnumerable<Toggle> ActiveToggles() { return m_Toggles.FindAll(t => t.isOn); }
-
-        public void SetAllTogglesOff(bool sendCallback = true)
-        {
-            bool old = m_AllowSwitchOff;
-            m_AllowSwitchOff = true;
-            foreach (var t in m_Toggles.ToArray()) { if (sendCallback) t.isOn = false; else t.SetIsOnWithoutNotify(false); }
-            m_AllowSwitchOff = old;
-        }
     }
 }
