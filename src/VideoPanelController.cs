@@ -163,7 +163,9 @@ public class VideoPanelController : MonoBehaviour
     {
         onFirstVideoSelected.Invoke();
         playlistPosition = playlist.Count;
-        ClearAndLoadVideo(filePath, playlistUniqueId);
+        // A new source goes to the first empty screen; screen 1 is replaced only when none is left
+        if (System.Array.Exists(videoPanels, IsEmptyScreen)) { StartCoroutine(LoadAndPlayVideoCoroutine(filePath, playlistUniqueId)); }
+        else { ClearAndLoadVideo(filePath, playlistUniqueId); }
         videoInfoButtonController.ShowMirrorMimicVideo(filePath);
         playlist.Add(new PlayListItem( filePath, playlistUniqueId));
         currentPUI = playlistUniqueId;
@@ -364,6 +366,11 @@ public class VideoPanelController : MonoBehaviour
         RefreshPlaybackUi();
         _screenCount = screenCount;
         return panelRef;
+    }
+
+    private bool IsEmptyScreen(VideoPanel panel)
+    {
+        return panel.displayUGui.IsActive() && string.IsNullOrEmpty(panel.videoPanelHandler.filePath) && (panel.displayUGui._defaultTexture == videoPanelDefaultTexture || panel.displayUGui._defaultTexture == null);
     }
 
     // A webcam stream's texture is named with the text after "Webcam Stream:"

@@ -75,16 +75,21 @@ public class LoadingTests : IDisposable
         Assert.Equal("Video Panel 1 Mask", s.Find("Crop Area Border").transform.parent.name);
         Has("Crop Area Border", "offsetMin=(450,60) offsetMax=(-450,-60)");
 
-        Do("click New Presentation Menu Button", "click Set Up Button 4");
+        Do("wait 0.5", "click New Presentation Menu Button", "click Set Up Button 4");
         Do("click Set Up Button 2");
         Has("OK Dialog Message", "There are no more webcam streams");
         Has("Webcam Selection Panel", "active=False");
         Do("click OK Dialog Button");
         Has("Set Up Header Text", "\"Select What to Display on Screen 1\"");
-        for (int i = 0; i < 4; i++) s.Do("click Set Up Button 1");
-        Do("wait 0.2");
+        // at a person's pace each source goes to its own screen
+        using var server = new TestFiles.Server();
+        server.Files["/d.mp4"] = File.ReadAllBytes(TestFiles.Mp4(dir, "d.mp4", 4));
+        string[] files = { TestFiles.Mp4(dir, "a.mp4", 5), TestFiles.Mp4(dir, "b.mp4", 6), TestFiles.Wav(dir, "c.wav", 2), server.Address + "/d.mp4" };
+        for (int i = 0; i < 3; i++) Do("click Set Up Button 1", "wait 0.5", "type Local File Address Input " + files[i], "click Apply Button", "wait 0.5");
+        Do("click Set Up Button 3", "wait 0.5", "type Wizard URL Input Field " + files[3], "click Wizard URL Add Button", "wait 1");
         Has("Set Up Wizard", "active=False");
-        Assert.Equal("Playlist Video", Tag(4));
+        Assert.Equal("Playlist Video|URL", Tag(3) + "|" + Tag(4));
+        for (int i = 0; i < 4; i++) Has("Video Panel " + (i + 1) + " Screen", "file=\"" + files[i] + "\"");
         Has("Crop Area Border", "offsetMin=(175,60) offsetMax=(-175,-60)");
     }
 

@@ -18,11 +18,11 @@ public class ScreenTests : IDisposable
     static void Shows(Session s, string name, params string[] parts) { var o = s.Do("show " + name); foreach (var p in parts) Assert.Contains(p, o); }
     static string Parent(Session s, string name) { return s.Find(name).transform.parent.name; }
 
-    // New presentation with two screens (side by side or overlaid), screen 1 gets a (loaded 6 frames later)
+    // New presentation with two screens (side by side or overlaid), screen 1 gets a, at a person's pace
     Session Two(bool overlay, params string[] args)
     {
-        return Run(TestFiles.Start(args), "click New Presentation Button", "wait 0.3", "click Set Up Button 2", overlay ? "click Set Up Button 2" : "click Set Up Button 1",
-            "click Set Up Button 1", "type Local File Address Input " + a, "click Apply Button");
+        return Run(TestFiles.Start(args), "click New Presentation Button", "wait 0.3", "click Set Up Button 2", "wait 0.5", overlay ? "click Set Up Button 2" : "click Set Up Button 1",
+            "wait 0.5", "click Set Up Button 1", "wait 0.5", "type Local File Address Input " + a, "click Apply Button", "wait 0.5");
     }
 
     static string Shown(Session s, params string[] names) { return string.Join("", names.Select(n => s.Do("show " + n))); }
@@ -84,13 +84,14 @@ public class ScreenTests : IDisposable
     [Fact] // J10: a playlist entry dropped on a screen plays there; screens swap, at half alpha while dragged; side panels close meanwhile
     public void DragAndDropSwapsAndPlays()
     {
-        var s = Run(Two(false), "wait 0.2", "click Set Up Button 1", "click Cancel Add Video Button").AddVideo(b, 0.2);
+        var s = Run(Two(false), "click Set Up Button 1", "click Cancel Add Video Button");
         string seen = null;
         s.Get<DragAndDropHandler>("Video List Item(Clone)@a").onDrag.AddListener(d =>
             seen = s.Get<Image>("Video List Item(Clone)@a").color.a + " " + s.Find("Left Panel").activeSelf + s.Find("Right Panel").activeSelf);
         s.Do("drag Video List Item(Clone)@a Video Panel 2 Screen");
         Assert.Equal("0.5 FalseFalse", seen);
         Shows(s, "Video Panel 2 Screen", "file=\"" + a);
+        s.AddVideo(b, 0.2); // no screen is left empty: it replaces screen 1
         Shows(s, "Video Panel 1 Screen", "file=\"" + b);
         Assert.Equal(1f, s.Get<Image>("Video List Item(Clone)@a").color.a);
         Assert.Equal("Video List Content", Parent(s, "Video List Item(Clone)@a"));
@@ -126,7 +127,10 @@ public class ScreenTests : IDisposable
     [Fact] // J11: four marker steps through the dialogue lock the buttons, then the video is re-pivoted, moved, scaled and its mask coloured
     public void AlignmentToolAlignsVideo()
     {
-        var s = Run(Two(true, "--webcam", "Cam A"), "click Set Up Button 2", "click Webcam Option Button@Cam A", "wait 0.3", "click Video Alignment Button");
+        var s = Run(Two(true, "--webcam", "Cam A"), "click Set Up Button 2", "wait 0.5", "click Webcam Option Button@Cam A", "wait 0.5");
+        Shows(s, "Video Panel 1 Screen", "file=\"" + a);
+        Shows(s, "Video Panel 2 Screen", "texture=\" Cam A\"");
+        s.Do("click Video Alignment Button");
         Shows(s, "Mark Confirm Message", "Move the marker to the top of the person in the webcam.");
         foreach (var n in new[] { "Video Alignment Button", "Help Button", "Shopping Button", "Fullscreen Button" }) Shows(s, n, "interactable=False");
         Assert.False(s.Get<CanvasGroup>("Mirror Mimic Video Button").blocksRaycasts);
