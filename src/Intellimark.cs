@@ -6,6 +6,7 @@ public class Intellimark
     private class Entry
     {
         public string filePath;
+        public string shownPath;
         public List<VideoMark> marks = new List<VideoMark>();
     }
 
@@ -78,16 +79,23 @@ public class Intellimark
         entries[other] = entry;
     }
 
-    // A video's path changed: its entries follow
+    // A video was renamed: its marks stay keyed by the played path and are shown under the new one
     public void ChangePath(string oldPath, string newPath)
     {
         foreach (Entry entry in entries)
         {
             if (entry.filePath == oldPath)
             {
-                entry.filePath = newPath;
+                entry.shownPath = newPath;
             }
         }
+    }
+
+    // The path a video's marks are shown under: the renamed one, else the played one
+    public string GetShownPath(string filePath)
+    {
+        int i = FindIndex(filePath);
+        return i < 0 || entries[i].shownPath == null ? filePath : entries[i].shownPath;
     }
 
     private int FindIndex(string filePath)

@@ -38,7 +38,7 @@ public class UiIntellimarkInfoButtonController : MonoBehaviour
         {
             return;
         }
-        string fileName = Path.GetFileName(vph.filePath);
+        string fileName = Path.GetFileName(intellimarkController.intellimark.GetShownPath(vph.filePath));
         foreach (VideoMark mark in marks)
         {
             IntellimarkInfoButton listing = Instantiate(listingTemplate);

@@ -38,7 +38,6 @@ public class VideoInfoButtonController : MonoBehaviour
         VideoInfoButtonController vibc = this;
         string currentFilePathJustFileName = Path.GetFileNameWithoutExtension(currentFilePath);
         AddButton(currentFilePath, currentFilePathJustFileName, playlistUniqueId, videoPanel, (string updatedPath) => {
-                vibc.RenameVideoButtons(currentFilePath, Path.GetFileNameWithoutExtension(updatedPath));
                 vibc.intellimarkInfoButtonController.SetFilePath(updatedPath);
                 vibc.intellimarkController.ChangePath(currentFilePath, updatedPath);
             });
@@ -60,6 +59,8 @@ public class VideoInfoButtonController : MonoBehaviour
             RemoveVideoButton(videoInfoButton);
         });
         videoInfoButton.SetUpOnFilenameChanged(OnNameChanged);
+        // the rename edit has ended: Shift is the playback controls' again
+        currentListItem.GetComponentInChildren<InputField>(true).onEndEdit.AddListener(name => incrementButtonTextHandler.inputFieldIsInUse = false);
         videoInfoButton.SetUpSelectButton(() => {
             if (videoPanelController.ScreenCount == 1)
             {

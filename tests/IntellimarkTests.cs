@@ -23,7 +23,7 @@ public class IntellimarkTests : IDisposable
 
     string Show(string name) { return s.Do("show " + name); }
 
-    // J8 from the start: a speed mark through its dialogue acts, is listed, edited, follows a rename, is removed
+    // J8 from the start: a speed mark through its dialogue acts, is listed, edited, is removed
     [Fact]
     public void SpeedMarkFromTheStart()
     {
@@ -50,11 +50,43 @@ public class IntellimarkTests : IDisposable
         Assert.Contains("text=\"Select speed\"", Show("Mark Confirm Message"));
         s.Do("click Mark Confirm Button");
         Assert.Contains(@"Mark count: 1\nSpeed at 3.04s: 2x", Show("Intellimark Debug Text"));
-        s.Do("type Video List Item(Clone)@clip/Rename Input Field talk");
-        Assert.Contains("text=\"talk.mp4\"", Show("Mark Listing(Clone)/Mark Listing File Name"));
         s.Do("click Mark Listing(Clone)/Mark Listing Remove Button");
         s.Do("wait 0.1");
         Assert.DoesNotContain("Mark Listing(Clone)", s.Do("list Mark Listing Content"));
+    }
+
+    // J8, J6, J12: a renamed entry's marks are listed under its new name and still act; a file named like it has none; Shift follows again
+    [Fact]
+    public void RenamedEntryKeepsItsMarks()
+    {
+        s = TestFiles.Start();
+        string clip = Load("clip.mp4");
+        s.Do("slide Seek Slider 1000");
+        s.Do("click Pause Mark Button");
+        foreach (var name in new[] { "opening", "talk" })
+        {
+            s.Do("click Video List Item(Clone)#0/Rename Button");
+            s.Do("type Video List Item(Clone)#0/Rename Input Field " + name);
+        }
+        s.Do("key LeftShift down");
+        Assert.Contains("text=\"+0.1\"", Show("Increment Forward Button Text"));
+        s.Do("key LeftShift up");
+        Assert.Contains("text=\"+1\"", Show("Increment Forward Button Text"));
+        for (int i = 0; i < 2; i++)
+        {
+            s.Do("click Marks Button");
+            Assert.Contains("text=\"talk.mp4\"", Show("Mark Listing(Clone)/Mark Listing File Name"));
+            s.Do("click Close Marks Dialog Button");
+        }
+        s.Do("slide Seek Slider 0");
+        s.Do("click Play Pause Toggle");
+        s.Do("wait 2");
+        Assert.Contains("time=1020 duration=10000 playing=False", Show("Video Panel 1 Screen"));
+        string talk = Load("talk.mp4");
+        Assert.Empty(Marks.GetMarks(talk));
+        s.Do("click Video List Item(Clone)#0/Remove Button");
+        s.Do("wait 0.2");
+        Assert.Null(Marks.GetMarks(clip));
     }
 
     // Each kind acts when playback crosses it (speed, zoom, jump, crop, pause); a seek back lets a mark act again

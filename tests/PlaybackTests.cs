@@ -108,7 +108,7 @@ public class PlaybackTests : IDisposable
         Assert.Contains("time=7640 ", Screen);
     }
 
-    [Fact] // J6: entries with unique ids; click plays one; next/previous wrap; entry volume; rename renames the file's entries; remove; remove all
+    [Fact] // J6: entries with unique ids; click plays one; next/previous wrap; entry volume; rename renames the entry; remove; remove all
     public void PlaylistEntriesPlayAndRemove()
     {
         Load(clip, intro, tone);
@@ -128,7 +128,7 @@ public class PlaybackTests : IDisposable
         Assert.Contains("volume=0.2", Screen);
         Load(clip);
         s.Do("click Video List Item(Clone)#0/Rename Button"); s.Do("type Video List Item(Clone)#0/Rename Input Field opening");
-        Assert.Equal(new[] { "opening", "opening" }, new[] { 0, 3 }.Select(i => s.Get<Text>("Video List Item(Clone)#" + i + "/Video List Item Title").text));
+        Assert.Equal(new[] { "opening", "clip" }, new[] { 0, 3 }.Select(i => s.Get<Text>("Video List Item(Clone)#" + i + "/Video List Item Title").text));
         s.Do("click Video List Item(Clone)#3/Remove Button"); s.Do("wait 0.2");
         Assert.Contains("file=\"" + tone, Screen);
         Assert.Equal(3, Vpc.GetPlaylistCount());
