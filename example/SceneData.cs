@@ -253,6 +253,7 @@ Video Panel {1,2,3,4} Screen.{onBeginDrag,onDrag,onEndDrag} > Video Panel {1,2,3
 Video List Item.{onBeginDrag,onDrag,onEndDrag} > Video List Item.{PickUpInfoButton,MoveInfoButton,DropInfoButton}
 {Video,Music} List Item.{onPointerClick,onPointerDown,onPointerUp,PointerDownEvent} > {Video,Music} List Item.{DetectRightClick,DetectPointerDown,DetectPointerUp,SetActiveButton}
 Mirror Mimic {Video,Webcam} Button.{onPointerClick,onPointerDown,onPointerUp} > Mirror Mimic {Video,Webcam} Button.{DetectRightClick,DetectPointerDown,DetectPointerUp}
+{Video,Music} List Item.Events > {Video,Music} List Item.OnMediaPlayerEvent
 {Video,Music} List Item/Rename Button.onClick > {Video,Music} List Controller.SetFocusToRenameInputPanel(@{Video,Music} List Item/Rename Input Field)
 Close Options Button.onClick > Entry Options Panel.SetActive(false)
 {New Presentation Menu,New Presentation} Button.onClick > Set Up Wizard Handler.BeginSetUp

@@ -201,6 +201,7 @@ public class DragAndDropHandler : MonoBehaviour, IBeginDragHandler, IDragHandler
 
             //Puts the dragged object back in its layout group
             clickedObject.transform.SetParent(previousParent);
+            clickedObject.transform.SetSiblingIndex(previousSiblingIndex);
 
             //Resets Movment
             ResetToStartData();

@@ -82,7 +82,7 @@ public class VideoInfoButtonController : MonoBehaviour
             currentMP.Events.AddListener(listItemPrefab.OnMediaPlayerEvent);
         }
 
-        currentMP.m_VideoPath = filePath;
+        currentListItem.MediaPlayer.m_VideoPath = filePath;
     }
 
     public void ShowMirrorMimicVideo(string filePath)

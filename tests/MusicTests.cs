@@ -38,6 +38,7 @@ public class MusicTests : IDisposable
         Start(4, 6, 2);
         Assert.Equal(new[] { "song1", "song2", "song3" }, new[] { 0, 1, 2 }.Select(i => s.Get<Text>("Music List Item(Clone)#" + i + "/Music List Item Title").text));
         Assert.Contains("value=0.5 ", s.Describe(s.Find("Music List Item(Clone)@song2/Volume Slider")));
+        Assert.Contains("duration=6000", s.Describe(s.Find("Music List Item(Clone)@song2")));
         Assert.Contains("value=0 max=12000", s.Describe(s.Find("Music Slider")));
         Assert.Contains(Song(1, 0, false), Music);
         s.Do("click Play Pause Toggle"); s.Do("wait 1");

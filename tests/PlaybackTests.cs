@@ -108,11 +108,15 @@ public class PlaybackTests : IDisposable
         Assert.Contains("time=7640 ", Screen);
     }
 
-    [Fact] // J6: entries with unique ids; click plays one; next/previous wrap; entry volume; rename renames the entry; remove; remove all
+    [Fact] // J6: entries with unique ids and their own thumbnails; click plays one; next/previous wrap; entry volume; rename renames the entry; remove; remove all
     public void PlaylistEntriesPlayAndRemove()
     {
         Load(clip, intro, tone);
         Assert.Equal(new[] { "clip", "intro", "tone" }, new[] { 0, 1, 2 }.Select(i => s.Find("Video List Item(Clone)#" + i + "/Video List Item Title").GetComponent<Text>().text));
+        Assert.Contains("texture=\"Waveform\"", Show("Video List Item(Clone)@tone/Video List Item Thumbnail"));
+        s.Do("wait 0.5");
+        Assert.Contains("texture=\"Frame intro.mp4\"", Show("Video List Item(Clone)@intro/Video List Item Thumbnail"));
+        Assert.Contains("duration=8000", Show("Video List Item(Clone)@clip"));
         Assert.Equal(new[] { 0, 1, 2 }, VideoInfoButtonController.videoInfoButtons.Select(b => b.playlistUniqueId));
         Assert.Contains("file=\"" + tone, Screen);
         Assert.Contains("active=True", Show("Audio File Image"));

@@ -81,18 +81,21 @@ public class ScreenTests : IDisposable
         Shows(s, "Fullscreen Container", "alpha=1");
     }
 
-    [Fact] // J10: a playlist entry dropped on a screen plays there; screens swap, at half alpha while dragged; side panels close meanwhile
+    [Fact] // J10: entries dropped on empty screens play there, the list keeps its order; screens swap, at half alpha while dragged; side panels close meanwhile
     public void DragAndDropSwapsAndPlays()
     {
-        var s = Run(Two(false), "click Set Up Button 1", "click Cancel Add Video Button");
+        var s = Run(TestFiles.Start(), "click New Presentation Button", "wait 0.3", "click Set Up Button 4", "wait 0.5");
+        foreach (var f in new[] { a, b }) Run(s, "click Set Up Button 1", "wait 0.5", "type Local File Address Input " + f, "click Apply Button", "wait 0.5");
+        for (int i = 0; i < 2; i++) Run(s, "click Set Up Button 1", "wait 0.5", "click Cancel Add Video Button", "wait 0.5");
         string seen = null;
         s.Get<DragAndDropHandler>("Video List Item(Clone)@a").onDrag.AddListener(d =>
             seen = s.Get<Image>("Video List Item(Clone)@a").color.a + " " + s.Find("Left Panel").activeSelf + s.Find("Right Panel").activeSelf);
-        s.Do("drag Video List Item(Clone)@a Video Panel 2 Screen");
+        s.Do("drag Video List Item(Clone)@a Video Panel 3 Screen");
         Assert.Equal("0.5 FalseFalse", seen);
-        Shows(s, "Video Panel 2 Screen", "file=\"" + a);
-        s.AddVideo(b, 0.2); // no screen is left empty: it replaces screen 1
-        Shows(s, "Video Panel 1 Screen", "file=\"" + b);
+        Shows(s, "Video Panel 3 Screen", "file=\"" + a);
+        Assert.Equal("a b", s.Get<Text>("Video List Content/1/Video List Item Title").text + " " + s.Get<Text>("Video List Content/2/Video List Item Title").text);
+        s.Do("drag Video List Item(Clone)@b Video Panel 4 Screen");
+        Shows(s, "Video Panel 4 Screen", "file=\"" + b);
         Assert.Equal(1f, s.Get<Image>("Video List Item(Clone)@a").color.a);
         Assert.Equal("Video List Content", Parent(s, "Video List Item(Clone)@a"));
         Shows(s, "Left Panel", "active=True"); Shows(s, "Right Panel", "active=True");
@@ -101,7 +104,7 @@ public class ScreenTests : IDisposable
         Assert.Equal("Main Canvas 0.5", seen);
         Assert.Equal("Video Panel 2 Mask", Parent(s, "Video Panel 1 Screen"));
         Assert.Equal("Video Panel 1 Mask", Parent(s, "Video Panel 2 Screen"));
-        Assert.Equal("Video Panel 1 Screen: active=True alpha=1 texture=\"b.mp4\"", s.Do("show Video Panel 1 Screen").Split(" file")[0]);
+        Assert.Equal("Video Panel 1 Screen: active=True alpha=1 texture=\"a.mp4\"", s.Do("show Video Panel 1 Screen").Split(" file")[0]);
         Run(s, "click Right Panel Toggle", "drag Video Panel 1 Screen 30 30");
         Assert.Equal("Video Panel 2 Mask", Parent(s, "Video Panel 1 Screen"));
         Assert.DoesNotContain("offset", s.Do("show Video Panel 1 Screen"));
