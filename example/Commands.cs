@@ -168,7 +168,8 @@ namespace VideoHopExample
             Release(go);
         }
 
-        // Press, potential drag, begin drag, steps (a frame each) from DragStart, drop on the object under the pointer, end drag.
+        // Press, potential drag, steps (a frame each) from DragStart, the drag begun once the pointer has moved the event
+        // system's pixelDragThreshold, then a drop on the object under the pointer and end drag (else a release there).
         void Drag(GameObject go, GameObject target, Vector2 delta)
         {
             Input.mousePosition = DragStart;
@@ -176,17 +177,27 @@ namespace VideoHopExample
             var data = press;
             var dragObject = ExecuteEvents.GetEventHandler<IDragHandler>(go);
             Transform startParent = go.transform.parent;
+            int threshold = EventSystem.current != null ? EventSystem.current.pixelDragThreshold : 0;
             ExecuteEvents.Execute(dragObject, data, ExecuteEvents.initializePotentialDrag);
-            ExecuteEvents.Execute(dragObject, data, ExecuteEvents.beginDragHandler);
-            data.dragging = true;
-            data.eligibleForClick = false;
             for (int i = 1; i <= DragSteps; i++)
             {
                 PlayerLoop.Frame();
                 Vector2 p = DragStart + delta * i / DragSteps;
                 Input.mousePosition = p;
                 data.position = p;
-                ExecuteEvents.Execute(dragObject, data, ExecuteEvents.dragHandler);
+                if (!data.dragging && (p - DragStart).sqrMagnitude >= threshold * threshold)
+                {
+                    ExecuteEvents.Execute(dragObject, data, ExecuteEvents.beginDragHandler);
+                    data.dragging = true;
+                    data.eligibleForClick = false;
+                }
+                if (data.dragging) ExecuteEvents.Execute(dragObject, data, ExecuteEvents.dragHandler);
+            }
+            if (!data.dragging)
+            {
+                Release(target ?? go);
+                Hover(target ?? go);
+                return;
             }
             // What is under the pointer at the end: the target, else what the dragged object covers when it no longer
             // blocks raycasts (its old parent), else the object itself
@@ -227,8 +238,10 @@ namespace VideoHopExample
             var f = go.GetComponent<InputField>();
             if (f == null) { Console.WriteLine(go.name + " is not an input field"); return; }
             if (EventSystem.current != null) EventSystem.current.SetSelectedGameObject(go);
+            f.ActivateInputField();
             f.text = text;
-            f.onEndEdit.Invoke(f.text);
+            // Enter ends the edit (onEndEdit once); the field stays selected, no longer focused
+            f.DeactivateInputField();
         }
 
         void Choose(GameObject go, int index)

@@ -27,6 +27,7 @@ namespace VideoHopExample
             Settings.UpdateUrl = NullIfEmpty(CommandLineUtility.GetFlagValue("updateurl"));
             Settings.MediaServer = NullIfEmpty(CommandLineUtility.GetFlagValue("mediaserver"));
             Application.platform = Settings.Platform;
+            Screen.fullScreen = Settings.FullScreen; // the player's launch option, before the scene starts
             WebCamTexture.devices = Settings.Webcams.Select(n => new WebCamDevice(n)).ToArray();
             Input.mousePosition = new Vector3(500, 500, 0);
             // A desktop user has a Documents folder, where FileBrowserHandler starts looking
@@ -37,7 +38,7 @@ namespace VideoHopExample
 
         static string NullIfEmpty(string s) { return string.IsNullOrEmpty(s) ? null : s; }
 
-        // --platform NAME, --webcam NAME (repeated); -updateurl/-mediaserver are read through CommandLineUtility.
+        // --platform NAME, --webcam NAME (repeated), -screen-fullscreen 1 (Unity player's option); -updateurl/-mediaserver are read through CommandLineUtility.
         public static Settings ParseArgs(string[] args)
         {
             var s = new Settings();
@@ -52,6 +53,7 @@ namespace VideoHopExample
                     s.Platform = p;
                 }
                 else if ((a == "--webcam" || a == "-webcam") && hasValue) s.Webcams.Add(args[++i]);
+                else if (a == "-screen-fullscreen" && hasValue) s.FullScreen = args[++i] == "1";
             }
             return s;
         }

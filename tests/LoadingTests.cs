@@ -204,7 +204,10 @@ public class LoadingTests : IDisposable
         server.Files["/v/clip.mp4"] = File.ReadAllBytes(TestFiles.Mp4(dir, "clip.mp4", 5));
         string url = server.Address + "/v/clip.mp4";
         s = TestFiles.Start();
+        int ended = 0;
+        s.Get<InputField>("URL Input Field").onEndEdit.AddListener(t => ended++);
         Do("click Add Video Button", "click Web Video Button", "type URL Input Field " + url, "click Apply Button", "wait 0.1");
+        Assert.Equal(1, ended); // the typed edit ends once, not again when Apply is pressed
         Has("Test Video Panel Screen", "file=\"" + url + "\"");
         Do("wait 0.5");
         Has("Test Video Panel Screen", "file=none");

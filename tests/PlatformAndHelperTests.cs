@@ -126,7 +126,7 @@ public class PlatformAndHelperTests
         Assert.Contains("setType(\"video/mp4\")", file);
     }
 
-    [Fact] // J16: Android: awake with focus, big close icons, drag threshold 45, desktop listener off; desktop: none, 1024x768 windowed
+    [Fact] // J16: Android: awake with focus, big close icons, drag threshold 45, desktop listener off; desktop: none; launched full screen: 1024x768 windowed on the desktop only
     public void PlatformBehaviour()
     {
         Session s = null;
@@ -147,10 +147,9 @@ public class PlatformAndHelperTests
             Assert.Contains("texture=none", s.Do("show cursor"));
         }
         Assert.Contains("width=1920 height=1080 fullScreen=False", s.Do("show screen"));
-        Screen.fullScreen = true;
-        new GameObject("Setup").AddComponent<PlatformUISetupHandler>();
-        s.Do("wait 0.02");
-        Assert.Contains("width=1024 height=768 fullScreen=False", s.Do("show screen"));
+        foreach (bool android in new[] { true, false })
+            Assert.Contains(android ? "width=1920 height=1080 fullScreen=True" : "width=1024 height=768 fullScreen=False",
+                TestFiles.Start("--platform", android ? "Android" : "WindowsPlayer", "-screen-fullscreen", "1").Do("show screen"));
     }
 
     [Fact] // J17: toggle cross-fades its icons, alpha slider sets the screen alpha, loading icon turns 4° a frame, message at Start

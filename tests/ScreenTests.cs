@@ -111,6 +111,21 @@ public class ScreenTests : IDisposable
         Shows(s, "Left Panel", "active=True"); Shows(s, "Right Panel", "active=False");
     }
 
+    [Fact] // J10, J16: a drag begins once the pointer has moved the event system's threshold: 45 px on Android, 10 on the desktop
+    public void DragBeginsPastThePlatformThreshold()
+    {
+        foreach (var (platform, dx, moves) in new[] { ("Android", 14, false), ("Android", 100, true), ("WindowsPlayer", 14, true) })
+        {
+            var s = Two(false, "--platform", platform);
+            string seen = "";
+            foreach (var n in new[] { "Video Panel 1 Screen", "Video List Item(Clone)@a" })
+                s.Get<DragAndDropHandler>(n).onDrag.AddListener(d => seen += n + ">" + Parent(s, n) + ";");
+            Run(s, "drag Video Panel 1 Screen " + dx + " 0", "drag Video List Item(Clone)@a " + dx + " 0");
+            Assert.Equal(moves, seen.Contains("Video Panel 1 Screen>Main Canvas") && seen.Contains("Video List Item(Clone)@a>Main Canvas"));
+            Assert.Equal(moves, seen != "");
+        }
+    }
+
     [Fact] // J10: with one screen or overlaid screens nothing moves and the side panels stay open
     public void DragAndDropNeedsSideBySideScreens()
     {
@@ -140,13 +155,13 @@ public class ScreenTests : IDisposable
         Shows(s, "Webcam Alpha Slider", "value=1 ");
         Run(s, "hover Alignment Marker");
         Shows(s, "cursor", "\"Drag Cursor\"");
-        Run(s, "drag Alignment Marker 0 100", "leave Alignment Marker");
+        Run(s, "drag Alignment Marker 0 125", "leave Alignment Marker");
         Shows(s, "cursor", "texture=none");
-        Shows(s, "Alignment Marker", "pos=(0,100)");
-        Run(s, "click Mark Confirm Button", "drag Alignment Marker 0 -300", "click Mark Confirm Button");
+        Shows(s, "Alignment Marker", "pos=(0,100)"); // the first step (25 px) begins the drag: the marker follows from there
+        Run(s, "click Mark Confirm Button", "drag Alignment Marker 0 -375", "click Mark Confirm Button");
         Shows(s, "Mark Confirm Message", "top of the person in the background video.");
         Shows(s, "Webcam Alpha Slider", "value=0 ");
-        Run(s, "drag Alignment Marker 100 50", "click Mark Confirm Button", "drag Alignment Marker 100 -100", "drag Alignment Marker 0 -1000");
+        Run(s, "drag Alignment Marker 125 62.5", "click Mark Confirm Button", "drag Alignment Marker 125 -125", "drag Alignment Marker 0 -1000");
         Shows(s, "Mark Confirm Message", "bottom of the person in the background video.");
         Shows(s, "Alignment Marker", "pos=(100,-300)");
         s.Get<Image>("Video Panel 1 Mask").color = new Color(1, 0, 0);
