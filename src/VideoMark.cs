@@ -23,21 +23,21 @@ public class VideoMark
         switch (action)
         {
             case MarkType.Speed:
-                return "Speed at " + S(start) + "s: " + S(end) + "x";
+                return "Speed at " + FormatNumber(start) + "s: " + FormatNumber(end) + "x";
             case MarkType.Zoom:
-                return "Zoom at " + S(start) + "s: " + S(end) + "x";
+                return "Zoom at " + FormatNumber(start) + "s: " + FormatNumber(end) + "x";
             case MarkType.Crop:
-                return "Crop at " + S(start) + "s: " + (bounds == null ? "-" : string.Join(", ", Array.ConvertAll(bounds, S)));
+                return "Crop at " + FormatNumber(start) + "s: " + (bounds == null ? "-" : string.Join(", ", Array.ConvertAll(bounds, FormatNumber)));
             case MarkType.Jump:
-                return "Jump at " + S(start) + "s to " + S(end) + "s";
+                return "Jump at " + FormatNumber(start) + "s to " + FormatNumber(end) + "s";
             case MarkType.Loop:
-                return "Loop " + S(start) + "s-" + S(end) + "s " + times + "x";
+                return "Loop " + FormatNumber(start) + "s-" + FormatNumber(end) + "s " + times + "x";
             default:
-                return action + " at " + S(start) + "s";
+                return action + " at " + FormatNumber(start) + "s";
         }
     }
 
-    private static string S(float value)
+    private static string FormatNumber(float value)
     {
         return value.ToString("0.##", CultureInfo.InvariantCulture);
     }

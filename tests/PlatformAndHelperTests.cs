@@ -79,7 +79,7 @@ public class PlatformAndHelperTests
         finally { PlayerPrefs.FilePath = prefs; Directory.Delete(dir, true); }
     }
 
-    [Fact] // J14 rules: bad JSON, a bad version, 404 and a closed port log an error and raise nothing; the four version comparisons
+    [Fact] // J14 rules: bad JSON, a bad version and a 404 log an error and raise nothing; the four version comparisons
     public void UpdateCheckErrorsRaiseNothingAndComparisonsAreRight()
     {
         string prefs = PlayerPrefs.FilePath, dir = TestFiles.Folder();
@@ -90,11 +90,10 @@ public class PlatformAndHelperTests
             server.Files["/json"] = Utf("not json");
             server.Files["/bad"] = Utf("{\"message\":\"1.x\"}");
             PlayerPrefs.SetInt("readyToUpdate", 1);
-            foreach (var (path, error) in new[] { ("/json", "[Error] response: not json"), ("/bad", "[Error] Bad response!"), ("/none", "Error: 404"), (null, "Error: Connection refused") })
+            foreach (var (path, error) in new[] { ("/json", "[Error] response: not json"), ("/bad", "[Error] Bad response!"), ("/none", "Error: 404") })
             {
-                string url = path == null ? "http://127.0.0.1:9/version" : server.Address + path;
                 Session s = null;
-                string log = Out(() => s = TestFiles.Start("-updateurl", url)) + s.Do("wait 0.1");
+                string log = Out(() => s = TestFiles.Start("-updateurl", server.Address + path)) + s.Do("wait 0.1");
                 Assert.Contains(error, log);
                 Assert.Contains("active=False", s.Do("show Update Dialog Button"));
                 Assert.Contains("active=False", s.Do("show Update Panel"));

@@ -13,7 +13,7 @@ namespace RenderHeads.Media.AVProVideo
     [Serializable]
     public class MediaPlayerEvent : UnityEvent<MediaPlayer, MediaPlayerEvent.EventType, ErrorCode>
     {
-        public enum EventType { MetaDataReady, ReadyToPlay, Started, FirstFrameReady, FinishedPlaying, Closing, Error }
+        public enum EventType { ReadyToPlay, FirstFrameReady, FinishedPlaying, Closing, Error }
     }
 
     public interface IMediaControl
@@ -41,11 +41,11 @@ namespace RenderHeads.Media.AVProVideo
 
     public class MediaPlayer : MonoBehaviour, IMediaControl, IMediaInfo, IMediaProducer
     {
-        public enum FileLocation { AbsolutePathOrURL, RelativeToProjectFolder, RelativeToStreamingAssetsFolder, RelativeToDataFolder, RelativeToPersistentDataFolder }
+        public enum FileLocation { AbsolutePathOrURL }
 
         public const float RemoteBufferSeconds = 1.5f;
 
-        public FileLocation m_VideoLocation = FileLocation.RelativeToStreamingAssetsFolder;
+        public FileLocation m_VideoLocation = FileLocation.AbsolutePathOrURL;
         public string m_VideoPath;
         public bool m_AutoOpen = true;
         public bool m_AutoStart = true;
@@ -55,9 +55,9 @@ namespace RenderHeads.Media.AVProVideo
 
         enum Phase { Closed, Failed, Buffering, Loaded, Ready, Open }
         [NonSerialized] Phase phase;
-        [NonSerialized] int generation, stepFrame;
+        [NonSerialized] int stepFrame;
         [NonSerialized] float bufferLeft, durationMs, timeMs;
-        [NonSerialized] bool playing, finished, started;
+        [NonSerialized] bool playing, finished;
         [NonSerialized] MediaInfo media;
         [NonSerialized] Texture2D texture;
         static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(15) };
@@ -85,12 +85,11 @@ namespace RenderHeads.Media.AVProVideo
             m_VideoPath = path;
             m_AutoStart = autoPlay;
             if (string.IsNullOrEmpty(path)) return false;
-            generation++;
             stepFrame = PlayerLoop.FrameCount;
             bool remote = IsRemote(path);
             try
             {
-                using (Stream s = remote ? Fetch(path) : File.OpenRead(Resolve(location, path)))
+                using (Stream s = remote ? Fetch(path) : File.OpenRead(path))
                     media = MediaInfo.Read(s);
                 durationMs = (float)media.DurationMs;
                 phase = remote ? Phase.Buffering : Phase.Loaded;
@@ -114,12 +113,11 @@ namespace RenderHeads.Media.AVProVideo
 
         void Clear()
         {
-            generation++;
             phase = Phase.Closed;
             media = null;
             texture = null;
             durationMs = timeMs = 0f;
-            playing = finished = started = false;
+            playing = finished = false;
         }
 
         public void Play()
@@ -154,7 +152,6 @@ namespace RenderHeads.Media.AVProVideo
 
         void Update()
         {
-            int gen = generation;
             switch (phase)
             {
                 case Phase.Failed:
@@ -173,8 +170,6 @@ namespace RenderHeads.Media.AVProVideo
                     stepFrame = PlayerLoop.FrameCount;
                     phase = Phase.Ready;
                     if (m_AutoStart) playing = true;
-                    Events.Invoke(this, MediaPlayerEvent.EventType.MetaDataReady, ErrorCode.None);
-                    if (gen != generation) return;
                     Events.Invoke(this, MediaPlayerEvent.EventType.ReadyToPlay, ErrorCode.None);
                     return;
                 case Phase.Ready:
@@ -188,20 +183,14 @@ namespace RenderHeads.Media.AVProVideo
                     Events.Invoke(this, MediaPlayerEvent.EventType.FirstFrameReady, ErrorCode.None);
                     return;
                 case Phase.Open:
-                    Advance(gen);
+                    Advance();
                     return;
             }
         }
 
-        void Advance(int gen)
+        void Advance()
         {
             if (!playing) return;
-            if (!started)
-            {
-                started = true;
-                Events.Invoke(this, MediaPlayerEvent.EventType.Started, ErrorCode.None);
-                if (gen != generation || !playing) return;
-            }
             timeMs += Time.deltaTime * 1000f * m_PlaybackRate;
             if (timeMs < 0f) timeMs = 0f;
             if (timeMs < durationMs) return;
@@ -226,21 +215,6 @@ namespace RenderHeads.Media.AVProVideo
             {
                 response.EnsureSuccessStatusCode();
                 return new MemoryStream(response.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult());
-            }
-        }
-
-        static string Resolve(FileLocation location, string path)
-        {
-            if (path.StartsWith("file://", StringComparison.OrdinalIgnoreCase)) return new Uri(path).LocalPath;
-            string cwd = Directory.GetCurrentDirectory();
-            switch (location)
-            {
-                case FileLocation.RelativeToProjectFolder: return Path.Combine(cwd, path);
-                case FileLocation.RelativeToStreamingAssetsFolder: return Path.Combine(cwd, "Assets", "StreamingAssets", path);
-                case FileLocation.RelativeToDataFolder: return Path.Combine(cwd, "Assets", path);
-                case FileLocation.RelativeToPersistentDataFolder:
-                    return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "VideoHOP", path);
-                default: return path;
             }
         }
 

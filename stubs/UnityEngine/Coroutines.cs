@@ -66,7 +66,6 @@ namespace UnityEngine
                     case WaitForEndOfFrame _: c.m_Kind = Coroutine.Wait.EndOfFrame; return;
                     case Coroutine nested: child = nested; break;
                     case CustomYieldInstruction _: c.m_Kind = Coroutine.Wait.Custom; return;
-                    case IEnumerator e: child = Start(c.m_Owner, e); break;
                     default: c.m_Kind = Coroutine.Wait.Frame; return;
                 }
                 if (child.m_Finished) continue;

@@ -14,7 +14,6 @@ namespace UnityEngine
         sealed class Store
         {
             public Dictionary<string, int> ints { get; set; } = new Dictionary<string, int>();
-            public Dictionary<string, float> floats { get; set; } = new Dictionary<string, float>();
             public Dictionary<string, string> strings { get; set; } = new Dictionary<string, string>();
         }
 
@@ -40,7 +39,7 @@ namespace UnityEngine
         }
 
         internal static void Reload() => s_Store = null;
-        static void Remove(string key) { Values.ints.Remove(key); Values.floats.Remove(key); Values.strings.Remove(key); }
+        static void Remove(string key) { Values.ints.Remove(key); Values.strings.Remove(key); }
         public static void SetInt(string key, int value) { Remove(key); Values.ints[key] = value; Save(); }
         public static void SetString(string key, string value) { Remove(key); Values.strings[key] = value ?? ""; Save(); }
         public static int GetInt(string key, int defaultValue = 0) => Values.ints.TryGetValue(key, out var v) ? v : defaultValue;

@@ -6,11 +6,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public class UnityException : System.Exception
-    {
-        public UnityException(string message) : base(message) { }
-    }
-
     public class Transform : Component, IEnumerable
     {
         internal Transform m_Parent;
@@ -26,7 +21,6 @@ namespace UnityEngine
         public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
         {
-            if (p != null && p.IsChildOf(this)) { Debug.LogError("Cannot make '" + name + "' a child of itself or of its own child."); return; }
             if (ReferenceEquals(m_Parent, p)) return;
             Vector3 wp = position;
             Quaternion wr = rotation;
@@ -37,17 +31,7 @@ namespace UnityEngine
             gameObject.RefreshActiveTree();
         }
 
-        public bool IsChildOf(Transform p)
-        {
-            for (var t = this; t != null; t = t.m_Parent) if (ReferenceEquals(t, p)) return true;
-            return false;
-        }
-
-        public Transform GetChild(int index)
-        {
-            if (index < 0 || index >= m_Children.Count) throw new UnityException("Transform child out of bounds");
-            return m_Children[index];
-        }
+        public Transform GetChild(int index) => m_Children[index];
 
         public Transform Find(string n)
         {
@@ -61,8 +45,7 @@ namespace UnityEngine
         }
 
         List<Transform> Siblings => m_Parent?.m_Children;
-        public int GetSiblingIndex() => m_Parent != null ? Siblings.IndexOf(this)
-            : GameObject.s_All.Where(g => g.transform.m_Parent == null).Select(g => g.transform).ToList().IndexOf(this);
+        public int GetSiblingIndex() => m_Parent != null ? Siblings.IndexOf(this) : 0;
         public void SetSiblingIndex(int index)
         {
             if (m_Parent == null) return;

@@ -1,7 +1,7 @@
 // Stand-in for the uFileBrowser plug-in's FileBrowser (stubs/: no plug-in here): the in-app file browser used on mobile.
-// It keeps its children itself: its "OK", "Cancel" and "UpButton" buttons, a "Files" container with a Button per
-// subfolder / matching file of the current folder, a "BookMarks" container with a Button per bookmark, and (made when
-// missing) a "NameInput" InputField, a "FileType" Dropdown and a "Title" Text.
+// It finds its children by name: its "OK", "Cancel" and "UpButton" buttons, a "Files" container that it fills with a
+// Button per subfolder / matching file of the current folder, a "BookMarks" container that it fills with a Button per
+// bookmark, a "NameInput" InputField, a "FileType" Dropdown and a "Title" Text.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -178,20 +178,12 @@ namespace uFileBrowser
             return false;
         }
 
-        // A descendant with this name (made as a direct child when missing) and its T component (added when missing).
+        // The T component of the descendant with this name.
         T Part<T>(string name) where T : Component
         {
-            Transform found = null;
             foreach (var t in GetComponentsInChildren<Transform>(true))
-                if (t != transform && t.name == name && !InList(t)) { found = t; break; }
-            if (found == null)
-            {
-                var go = new GameObject(name);
-                go.transform.SetParent(transform, false);
-                found = go.transform;
-            }
-            T c = found.GetComponent<T>();
-            return c != null ? c : found.gameObject.AddComponent<T>();
+                if (t != transform && t.name == name && !InList(t)) return t.GetComponent<T>();
+            return null;
         }
     }
 }
