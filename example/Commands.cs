@@ -55,6 +55,11 @@ namespace VideoHopExample
                         if (Need(go = Find(n), n)) Drag(go, null, new Vector2(dx, dy));
                         break;
                     }
+                    if (args.Count >= 2 && args[args.Count - 1] == "nothing" && (go = Find(most)) != null)
+                    {
+                        Drag(go, null, new Vector2(120, 80), true);
+                        break;
+                    }
                     GameObject to = null;
                     go = null;
                     for (int i = 1; i < args.Count && to == null; i++) to = (go = Find(string.Join(" ", args.Take(i)))) == null ? null : Find(string.Join(" ", args.Skip(i)));
@@ -169,8 +174,9 @@ namespace VideoHopExample
         }
 
         // Press, potential drag, steps (a frame each) from DragStart, the drag begun once the pointer has moved the event
-        // system's pixelDragThreshold, then a drop on the object under the pointer and end drag (else a release there).
-        void Drag(GameObject go, GameObject target, Vector2 delta)
+        // system's pixelDragThreshold, then a drop on the object under the pointer and end drag (else a release there);
+        // overNothing: no UI element is under the pointer at the end (no drop, pointerEnter null).
+        void Drag(GameObject go, GameObject target, Vector2 delta, bool overNothing = false)
         {
             Input.mousePosition = DragStart;
             Press(go, PointerEventData.InputButton.Left);
@@ -201,11 +207,11 @@ namespace VideoHopExample
             }
             // What is under the pointer at the end: the target, else what the dragged object covers when it no longer
             // blocks raycasts (its old parent), else the object itself
-            var under = target ?? (BlocksRaycasts(go) ? go : (startParent != null ? startParent.gameObject : go));
+            var under = overNothing ? null : target ?? (BlocksRaycasts(go) ? go : (startParent != null ? startParent.gameObject : go));
             data.pointerEnter = under;
             data.pointerCurrentRaycast = new RaycastResult { gameObject = under, screenPosition = data.position };
             ExecuteEvents.Execute(pressed ?? go, data, ExecuteEvents.pointerUpHandler);
-            ExecuteEvents.ExecuteHierarchy(under, data, ExecuteEvents.dropHandler);
+            if (under != null) ExecuteEvents.ExecuteHierarchy(under, data, ExecuteEvents.dropHandler);
             ExecuteEvents.Execute(dragObject, data, ExecuteEvents.endDragHandler);
             data.dragging = false;
             press = null; pressed = null;

@@ -33,7 +33,7 @@ public struct FileHelper
 		}
 		catch
 		{
-			
+			throw;
 		}
 	}
 	public static bool PathExists(string path)
@@ -347,7 +347,7 @@ public struct UiStyleHelper
 	public static void ConfigureScrollbar(Scrollbar _bar, RectTransform _handle, bool _vertical)
 	{
 		_bar.handleRect = _handle;
-		_bar.direction = (_vertical) ? Scrollbar.Direction.LeftToRight : Scrollbar.Direction.BottomToTop;
+		_bar.direction = (_vertical) ? Scrollbar.Direction.BottomToTop : Scrollbar.Direction.LeftToRight;
 	}
 	public static void SetInputFieldText(InputField _inputfield, Text _text, string _default)
 	{

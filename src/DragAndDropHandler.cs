@@ -104,8 +104,8 @@ public class DragAndDropHandler : MonoBehaviour, IBeginDragHandler, IDragHandler
             //Gets the hover object from the eventData
             dropObject = eventData.pointerEnter;
 
-            //Checks if the panel was dropped on its own previous container
-            if (dropObject == previousParent.gameObject)
+            //Checks if the panel was dropped on its own previous container, or where no UI element is under the pointer
+            if (dropObject == null || dropObject == previousParent.gameObject)
             {
                 //Resets the panel back to the layout
                 clickedObject.transform.SetParent(previousParent);
@@ -197,7 +197,7 @@ public class DragAndDropHandler : MonoBehaviour, IBeginDragHandler, IDragHandler
             dropObject = eventData.pointerEnter;
             string filePath = VideoInfoButtonController.videoInfoButtons[previousSiblingIndex - 1].FilePath;
 
-            videoPanelController.SetVideoOnDisplay(filePath, dropObject.GetComponent<DisplayUGUI>());
+            videoPanelController.SetVideoOnDisplay(filePath, dropObject != null ? dropObject.GetComponent<DisplayUGUI>() : null);
 
             //Puts the dragged object back in its layout group
             clickedObject.transform.SetParent(previousParent);

@@ -37,7 +37,7 @@ public partial class FileBrowserHandler : MonoBehaviour
     [SerializeField]
     private string filterLabel = "Video Files";
 
-    private static string lastDirectory = string.Empty;
+    private string lastDirectory = string.Empty;
 
     [SerializeField] private BrowserType browserType = BrowserType.StandaloneFileBrowser;
     public enum BrowserType { StandaloneFileBrowser, Ookii }

@@ -24,6 +24,9 @@ public partial class IntellimarkController : MonoBehaviour
     [NonSerialized] public int checks;
 
     public float LastTime { get; private set; }
+    // Where this controller's own seek (a jump or a loop) goes, until playback reports a time near it: the player may first
+    // report a stale time, or one just before it, which is no seek back of the user's
+    private float ownSeekTarget = float.NaN;
     public float VphTime { get; private set; }
 
     // The video and time a mark being added is for, and a loop's count until its end is chosen
@@ -217,6 +220,7 @@ public partial class IntellimarkController : MonoBehaviour
     {
         videoPanelController.SeekAll(seconds * 1000f);
         LastTime = seconds;
+        ownSeekTarget = seconds;
     }
 
     #endregion
@@ -243,12 +247,17 @@ public partial class IntellimarkController : MonoBehaviour
         }
         else if (VphTime < LastTime || VphTime - LastTime > SeekThreshold)
         {
-            // A seek: the marks between weren't reached by playback; going back before a loop lets it loop again
-            if (VphTime < LastTime)
+            // A seek: the marks between weren't reached by playback; going back before a loop lets it loop again (not
+            // the landing of a loop's own seek just before its start)
+            if (VphTime < LastTime && !(Mathf.Abs(VphTime - ownSeekTarget) < SeekThreshold))
             {
                 ResetLoops(marks, VphTime);
             }
             LastTime = VphTime;
+        }
+        if (Mathf.Abs(VphTime - ownSeekTarget) < SeekThreshold)
+        {
+            ownSeekTarget = float.NaN;
         }
 
         if (!videoPanelController.CanApplyMarks || marks == null)

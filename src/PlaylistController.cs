@@ -169,7 +169,7 @@ public class PlaylistController : MonoBehaviour
                     currentPlaylistPosition++;
                     if (currentPlaylistPosition >= musicPlaylist.Count)
                     {
-                        playlistHandler.mediaPlayer.Control.Seek(musicPlaylist[currentPlaylistPosition].duration - 1);
+                        playlistHandler.mediaPlayer.Control.Seek(musicPlaylist[musicPlaylist.Count - 1].duration - 1);
                         isWithinPlaylistDuration = false;
                         PauseMusic();
                         return;
@@ -321,6 +321,10 @@ public class PlaylistController : MonoBehaviour
                     playlistHandler.StopVideo();
                     playlistHandler.UnloadVideo();
                     currentPlaylistPosition = -1;
+                }
+                else if (file.playlistPosition < currentPlaylistPosition)
+                {
+                    currentPlaylistPosition--;
                 }
 
                 musicPlaylist.Remove(file);

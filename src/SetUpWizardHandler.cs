@@ -75,7 +75,7 @@ public class SetUpWizardHandler : MonoBehaviour
             SetUpWizardHandler.isNewPresentation = false;
         }
 
-        if (PlatformChecks.IsMobilePlatform(PlatformChecks.PlatformScope.WebGL)) // If it's a WebGL build
+        else if (PlatformChecks.IsMobilePlatform(PlatformChecks.PlatformScope.WebGL)) // If it's a WebGL build (BeginSetUp already adds them)
         {
             StartCoroutine(WaitThenGetWebcams()); // Begin adding webcams
         }
@@ -87,6 +87,7 @@ public class SetUpWizardHandler : MonoBehaviour
         // Set variables and set wizard active
         setUpWizard.SetActive(true);
         iteration = 0;
+        webcamsAdded = 0;
         setUpInformation = new string[5];
         webcamInformation = new List<string>();
 
@@ -304,6 +305,7 @@ public class SetUpWizardHandler : MonoBehaviour
             }
             else // If there are errors, turn off the error detector and add an error message for the user
             {
+                texture.Stop();
                 DialogManager.Instance.noDateLoggedButton.onClick.Invoke();
                 ModalPanelLog.errorIsDetected = false;
             }

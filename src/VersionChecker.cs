@@ -156,7 +156,7 @@ public class VersionChecker : MonoBehaviour
 
     IEnumerator updatePanelCheck(WWW versionRequest)
     {
-        yield return new WaitForSeconds(1);
+        yield return versionRequest;
         UploadResponse response = JsonUtility.FromJson<UploadResponse>(versionRequest.text);
         DialogManager.Instance.OpenYesNo("A new version of VideoHop is available [v" + response.message + "]. Would you like to update?", () => OpenUpdatePage(), () => { });
     }

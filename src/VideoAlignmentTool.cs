@@ -141,7 +141,7 @@ public class VideoAlignmentTool : MonoBehaviour
         // Scale the video based on the average of distance between markers 0 and 1 and 2 and 3
         float webcamScaleDifference = markerPositions[0].y - markerPositions[1].y;
         float backgroundVideoScaleDifference = markerPositions[2].y - markerPositions[3].y;
-        float scaleFactor = webcamScaleDifference / backgroundVideoScaleDifference;
+        float scaleFactor = backgroundVideoScaleDifference != 0 ? webcamScaleDifference / backgroundVideoScaleDifference : 1;
         videoPanelMask.transform.GetChild(0).GetComponent<RectTransform>().localScale = new Vector3(videoPanelMask.transform.GetChild(0).GetComponent<RectTransform>().localScale.x * scaleFactor,
                                                                                                     videoPanelMask.transform.GetChild(0).GetComponent<RectTransform>().localScale.y * scaleFactor,
                                                                                                     videoPanelMask.transform.GetChild(0).GetComponent<RectTransform>().localScale.z);
@@ -203,6 +203,7 @@ public class VideoAlignmentTool : MonoBehaviour
         rTotal /= pixels.Length;
         gTotal /= pixels.Length;
         bTotal /= pixels.Length;
+        Destroy(thumb);
 
         // Update the mask color
         videoPanelMask.GetComponent<Image>().color = new Color(rTotal, gTotal, bTotal);

@@ -32,7 +32,7 @@ public class VideoListItem : MonoBehaviour
 
                 for(int i = 0; i < VideoInfoButtonController.audioFileExtensions.Length; i++)
                 {
-                    if (mediaPlayer.m_VideoPath.Contains(VideoInfoButtonController.audioFileExtensions[i]))
+                    if (System.IO.Path.GetExtension(mediaPlayer.m_VideoPath).Contains(VideoInfoButtonController.audioFileExtensions[i]))
                     {
                         isAudio = true;
                     }

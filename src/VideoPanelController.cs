@@ -330,7 +330,7 @@ public class VideoPanelController : MonoBehaviour
 
                             foreach (var audioFileExtension in VideoInfoButtonController.audioFileExtensions)
                             {
-                                if (videoPanels[i].videoPanelHandler.filePath.Contains(audioFileExtension))
+                                if (System.IO.Path.GetExtension(videoPanels[i].videoPanelHandler.filePath).Contains(audioFileExtension))
                                 {
                                     audioFileImage.gameObject.SetActive(true);
                                     intellimarkButtons[2].gameObject.SetActive(false);
@@ -438,6 +438,10 @@ public class VideoPanelController : MonoBehaviour
                     string fileName = playlist[i].fileName;
                     playlist.Remove(playlist[i]);
                     playlistController.RemoveVideoPlaylistEntry(fileName);
+                    if (i < playlistPosition)
+                    {
+                        playlistPosition--;
+                    }
 
                     for (int j = 0; j < videoPanels.Length; j++)
                     {
@@ -950,7 +954,7 @@ public class VideoPanelController : MonoBehaviour
                 mp.Pause();
                 
                 foreach (var audioFileExtension in VideoInfoButtonController.audioFileExtensions) {
-                    if (mp.m_VideoPath.Contains(audioFileExtension)) {
+                    if (System.IO.Path.GetExtension(mp.m_VideoPath).Contains(audioFileExtension)) {
                         StartCoroutine(DelayVideoReady());
                         break;
                     }

@@ -112,6 +112,10 @@ public class LoadingTests : IDisposable
         Do("click WebCam Button");
         Has("Webcam Selection Panel", "active=True");
         Assert.NotNull(s.Find("Webcam Option Button@Cam A"));
+        // the wizard again: its first webcam goes to screen 1
+        Do("click New Presentation Menu Button", "wait 0.6", "click Set Up Button 1", "click Set Up Button 2", "click Webcam Option Button@Cam A", "wait 0.3");
+        Has("Set Up Wizard", "active=False");
+        Has("Video Panel 1 Screen", "texture=\" Cam A\"");
     }
 
     [Fact] // J2: none left -> popup; error while tried -> error panel; Mirror Mimic remove stops it, frees the screen, re-lists it

@@ -156,9 +156,16 @@ public class PlaybackTests : IDisposable
         Assert.Contains("file=\"" + clip, Screen);
     }
 
-    [Fact] // RemoveVideo: the current one gives the next, or the previous when last; an earlier one keeps the current; the last one empties
+    [Fact] // RemoveVideo: the current one gives the next, or the previous when last; an earlier one keeps the current (also on two screens); the last one empties
     public void RemoveVideoPlaysNextOrPrevious()
     {
+        s = TestFiles.Start();
+        foreach (var line in new[] { "click New Presentation Button", "wait 0.3", "click Set Up Button 2", "wait 0.5", "click Set Up Button 1", "wait 0.5" }) s.Do(line);
+        foreach (var f in new[] { clip, intro }) foreach (var line in new[] { "click Set Up Button 1", "wait 0.5", "type Local File Address Input " + f, "click Apply Button", "wait 0.5" }) s.Do(line);
+        Load(tone);
+        s.Do("click Video List Item(Clone)@clip/Remove Button"); s.Do("click Previous Video Button"); s.Do("wait 0.2");
+        Assert.Contains("file=\"" + intro, Screen);
+        s = null;
         Load(clip, intro, tone);
         Assert.Equal(2, Vpc.playlistPosition);
         s.Do("click Video List Item(Clone)@tone/Remove Button"); s.Do("wait 0.2");

@@ -109,6 +109,12 @@ public class ScreenTests : IDisposable
         Assert.Equal("Video Panel 2 Mask", Parent(s, "Video Panel 1 Screen"));
         Assert.DoesNotContain("offset", s.Do("show Video Panel 1 Screen"));
         Shows(s, "Left Panel", "active=True"); Shows(s, "Right Panel", "active=False");
+        // released where no UI element is: the screen and the entry go back, nothing is loaded
+        Run(s, "drag Video Panel 1 Screen nothing", "drag Video List Item(Clone)@a nothing");
+        Assert.Equal("Video Panel 2 Mask", Parent(s, "Video Panel 1 Screen"));
+        Assert.Equal(1f, s.Get<DisplayUGUI>("Video Panel 1 Screen").color.a);
+        Assert.Equal("Video List Content", Parent(s, "Video List Item(Clone)@a"));
+        Assert.Equal(1f, s.Get<Image>("Video List Item(Clone)@a").color.a);
     }
 
     [Fact] // J10, J16: a drag begins once the pointer has moved the event system's threshold: 45 px on Android, 10 on the desktop
