@@ -24,10 +24,10 @@ public partial class IntellimarkController : MonoBehaviour
     [NonSerialized] public int checks;
 
     public float LastTime { get; private set; }
+    public float VphTime { get; private set; }
     // Where this controller's own seek (a jump or a loop) goes, until playback reports a time near it: the player may first
     // report a stale time, or one just before it, which is no seek back of the user's
     private float ownSeekTarget = float.NaN;
-    public float VphTime { get; private set; }
 
     // The video and time a mark being added is for, and a loop's count until its end is chosen
     private string pendingPath;
@@ -236,6 +236,11 @@ public partial class IntellimarkController : MonoBehaviour
         }
         VphTime = vph.GetCurrentTimeMS() / 1000f;
         VideoMark[] marks = intellimark.GetMarks(vph.filePath);
+        bool landingOwnSeek = Mathf.Abs(VphTime - ownSeekTarget) < SeekThreshold;
+        if (landingOwnSeek)
+        {
+            ownSeekTarget = float.NaN;
+        }
 
         if (vph.filePath != currentPath)
         {
@@ -249,15 +254,11 @@ public partial class IntellimarkController : MonoBehaviour
         {
             // A seek: the marks between weren't reached by playback; going back before a loop lets it loop again (not
             // the landing of a loop's own seek just before its start)
-            if (VphTime < LastTime && !(Mathf.Abs(VphTime - ownSeekTarget) < SeekThreshold))
+            if (VphTime < LastTime && !landingOwnSeek)
             {
                 ResetLoops(marks, VphTime);
             }
             LastTime = VphTime;
-        }
-        if (Mathf.Abs(VphTime - ownSeekTarget) < SeekThreshold)
-        {
-            ownSeekTarget = float.NaN;
         }
 
         if (!videoPanelController.CanApplyMarks || marks == null)
