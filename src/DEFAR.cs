@@ -47,17 +47,17 @@ public struct FileHelper
 		{
 			return true;
 		}
-		string preExist = string.Empty;
+		string parentPath = string.Empty;
 		try
 		{
-			preExist = new FileInfo(path).Directory.FullName;
+			parentPath = new FileInfo(path).Directory.FullName;
 		}
 		catch
 		{
 			return false;
 		}
 		//The parent directory exists, therefore we can create the directory.
-		if (System.IO.Directory.Exists(preExist))
+		if (System.IO.Directory.Exists(parentPath))
 		{
 			try
 			{
@@ -70,7 +70,7 @@ public struct FileHelper
 			}
 		}
 		//Else parse the parent for existing or creation.
-		bool parent = EnsureDirectory(preExist);
+		bool parent = EnsureDirectory(parentPath);
 		//If we failed to create the parent, quit.
 		if (!parent)
 		{
@@ -106,16 +106,16 @@ public struct FileHelper
 			return false;
 		}
 	}
-	public static bool MoveFileWithExtension(string path, string rename1)
+	public static bool MoveFileWithExtension(string path, string newName)
 	{
 		try
 		{
-			string filePath1 = Path.GetExtension(path);
-			if (filePath1 != Path.GetExtension(rename1))
+			string extension = Path.GetExtension(path);
+			if (extension != Path.GetExtension(newName))
 			{
-				rename1 += filePath1;
+				newName += extension;
 			}
-			File.Move(path, PathHelper.CombinePaths(PathHelper.GetFileDirectory(path), rename1));
+			File.Move(path, PathHelper.CombinePaths(PathHelper.GetFileDirectory(path), newName));
 			return true;
 		}
 		catch
@@ -140,12 +140,12 @@ public struct PathHelper
 	}
 	public static string CombinePaths(params string[] paths)
 	{
-		string uri = string.Empty;
+		string combinedPath = string.Empty;
 		for (int i = 0; i < paths.Length; i++)
 		{
-			uri = Path.Combine(uri, paths[i]);
+			combinedPath = Path.Combine(combinedPath, paths[i]);
 		}
-		return uri;
+		return combinedPath;
 	}
 	public static string ToUriString(string path)
 	{
@@ -258,8 +258,8 @@ public struct TransformHelper
 		canvas = newCanvas.AddComponent<Canvas>();
 		canvas.renderMode = RenderMode.ScreenSpaceOverlay;
 
-		CanvasScaler cs = newCanvas.AddComponent<CanvasScaler>();
-		GraphicRaycaster gr = newCanvas.AddComponent<GraphicRaycaster>();
+		newCanvas.AddComponent<CanvasScaler>();
+		newCanvas.AddComponent<GraphicRaycaster>();
 		
 		return newCanvas.transform;
 	}
@@ -360,16 +360,16 @@ public struct UiStyleHelper
 		_dropdown.captionText = _caption;
 		_dropdown.itemText = _item;
 	}
-	public static void ConfigureToggle(Toggle _toggle, Image _checkmark, bool _transaction = true, ToggleGroup _group = null)
+	public static void ConfigureToggle(Toggle _toggle, Image _checkmark, bool _transition = true, ToggleGroup _group = null)
 	{
 		_toggle.graphic = _checkmark;
-		_toggle.transition = (_transaction) ? Selectable.Transition.ColorTint : Selectable.Transition.None;
+		_toggle.transition = (_transition) ? Selectable.Transition.ColorTint : Selectable.Transition.None;
 		_toggle.group = _group;
 	}
-	public static void ConfigureLayoutElement(LayoutElement _element, float _minD, float _minW, bool _ignore = false)
+	public static void ConfigureLayoutElement(LayoutElement _element, float _minWidth, float _minHeight, bool _ignore = false)
 	{
-		_element.minWidth = _minD;
-		_element.minHeight = _minW;
+		_element.minWidth = _minWidth;
+		_element.minHeight = _minHeight;
 		_element.ignoreLayout = _ignore;
 	}
 }
@@ -496,10 +496,10 @@ public interface IRecordQuery
 	string[] QueryNames(string title, string defaultPath, bool multiselect);
 	string FindValue(string title, string defaultName, string defaultPath, ExtensionFilter[] filters);
 }
-public interface ICloudClient
+public interface IFileBrowser
 {
-	void RequestList(string title, string defaultPath, string defaultName, string[] filters, bool multiselect, Action<string[]> onComplete);
-	void RequestItem(string title, string defaultName, string defaultPath, string[] filters, Action<string> onComplete);
+	void OpenFilePanel(string windowTitle, string defaultPath, string filterName, string[] fileExtensions, bool allowMultiSelection, Action<string[]> onComplete);
+	void SaveFilePanel(string windowTitle, string defaultPath, string filterName, string[] fileExtensions, Action<string> onComplete);
 }
 public partial class IntellimarkController : MonoBehaviour
 {

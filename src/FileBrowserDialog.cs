@@ -1,6 +1,6 @@
 using UnityEngine.Events;
 
-public class FileBrowserDialog : ICloudClient {
+public class FileBrowserDialog : IFileBrowser {
     private uFileBrowser.FileBrowser m_fileBrowser;
     private System.Collections.Generic.Dictionary<string, UnityEngine.Sprite> m_specialDirectoryOptions = new System.Collections.Generic.Dictionary<string, UnityEngine.Sprite>();
 
@@ -45,7 +45,7 @@ public class FileBrowserDialog : ICloudClient {
         m_specialDirectoryOptions = paths;
     }
 
-    public void RequestList(string windowTitle, string defaultPath, string okButtonText, string[] fileExtensions, bool allowMultiSelection, System.Action<string[]> onComplete) {
+    public void OpenFilePanel(string windowTitle, string defaultPath, string filterName, string[] fileExtensions, bool allowMultiSelection, System.Action<string[]> onComplete) {
         // Setup the file browser
         m_fileBrowser.m_NameInput.gameObject.SetActive(false);
         m_fileBrowser.Title = windowTitle;
@@ -90,7 +90,7 @@ public class FileBrowserDialog : ICloudClient {
     }
 
 
-    public void RequestItem(string windowTitle, string defaultPath, string saveFileName, string[] fileExtensions, System.Action<string> onComplete) {
+    public void SaveFilePanel(string windowTitle, string defaultPath, string filterName, string[] fileExtensions, System.Action<string> onComplete) {
         m_fileBrowser.setFolderSearch(false);
         m_fileBrowser.m_NameInput.gameObject.SetActive(true);
         m_fileBrowser.Title = windowTitle;

@@ -70,7 +70,7 @@ public partial class FileBrowserHandler : MonoBehaviour
             PlayerPrefs.SetString("lastDirectory" + gameObject.name, lastDirectory);
         }
 
-        ICloudClient fileBrowser = null;
+        IFileBrowser fileBrowser = null;
         if(PlatformChecks.IsMobilePlatform(PlatformChecks.PlatformScope.Runtime)) {
             FileBrowserDialog fileBrowserDialog = new FileBrowserDialog();
             fileBrowserDialog.SetBookMarks(GetStorageLocations());
@@ -88,7 +88,7 @@ public partial class FileBrowserHandler : MonoBehaviour
 
         switch(browserType) {
             case BrowserType.StandaloneFileBrowser:
-                fileBrowser.RequestList(
+                fileBrowser.OpenFilePanel(
                     windowLabel, 
                     lastDirectory, 
                     filterLabel, 
@@ -105,7 +105,7 @@ public partial class FileBrowserHandler : MonoBehaviour
                 );
                 break;
             case BrowserType.Ookii:
-                fileBrowser.RequestItem(
+                fileBrowser.SaveFilePanel(
                     windowLabel,
                     lastDirectory, 
                     filterLabel, 

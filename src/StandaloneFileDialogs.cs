@@ -1,6 +1,6 @@
-public class StandaloneFileDialogs : ICloudClient {
+public class StandaloneFileDialogs : IFileBrowser {
 
-    public void RequestList(string windowTitle, string defaultPath, string filterName, string[] fileExtensions, bool allowMultiSelection, System.Action<string[]> onComplete) {
+    public void OpenFilePanel(string windowTitle, string defaultPath, string filterName, string[] fileExtensions, bool allowMultiSelection, System.Action<string[]> onComplete) {
         if (onComplete == null) {
             throw new System.ArgumentNullException("onComplete cannot be null!");
         }
@@ -11,7 +11,7 @@ public class StandaloneFileDialogs : ICloudClient {
         onComplete(paths);
     }
 
-    public void RequestItem(string windowTitle, string defaultPath, string filterName, string[] fileExtensions, System.Action<string> onComplete) {
+    public void SaveFilePanel(string windowTitle, string defaultPath, string filterName, string[] fileExtensions, System.Action<string> onComplete) {
         if (onComplete == null) {
             throw new System.ArgumentNullException("onComplete cannot be null!");
         }
