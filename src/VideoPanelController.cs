@@ -112,10 +112,10 @@ public class VideoPanelController : MonoBehaviour
     [System.Serializable]
     private struct PlayListItem
     {
-        public PlayListItem(string f, int i)
+        public PlayListItem(string fileName, int uid)
         {
-            fileName = f;
-            uid = i;
+            this.fileName = fileName;
+            this.uid = uid;
         }
 
         public string fileName { get; private set; }
@@ -198,9 +198,9 @@ public class VideoPanelController : MonoBehaviour
         }
     }
 
-    public void ApplyCropRect(float[] scale)
+    public void ApplyCropRect(float[] bounds)
     {
-        if (scale[0] == 0 && scale[1] == 0 && scale[2] == 0 && scale[3] == 0)
+        if (bounds[0] == 0 && bounds[1] == 0 && bounds[2] == 0 && bounds[3] == 0)
         {
             SetPanelScale(1, null);
             return;
@@ -212,25 +212,25 @@ public class VideoPanelController : MonoBehaviour
         rt.anchorMax = new Vector2(0.5f, 0.5f);
         rt.anchorMin = new Vector2(0.5f, 0.5f);
         rt.pivot = new Vector2(0.5f, 0.5f);
-        Vector2 scaledSizeDelta = new Vector2(parentRt.sizeDelta.x - (-scale[1] + scale[3]), parentRt.sizeDelta.y - (-scale[0] + scale[2]));
-        Vector2 anchoredPos = new Vector2(scale[3] + (scaledSizeDelta.x / 2), scale[2] + (scaledSizeDelta.y / 2));
+        Vector2 scaledSizeDelta = new Vector2(parentRt.sizeDelta.x - (-bounds[1] + bounds[3]), parentRt.sizeDelta.y - (-bounds[0] + bounds[2]));
+        Vector2 anchoredPos = new Vector2(bounds[3] + (scaledSizeDelta.x / 2), bounds[2] + (scaledSizeDelta.y / 2));
         rt.sizeDelta = parentRt.sizeDelta;
 
         float scaledAspect = scaledSizeDelta.x / scaledSizeDelta.y;
         float parentAspect = parentRt.sizeDelta.x / parentRt.sizeDelta.y;
-        float scale2;
+        float fitScale;
         if (scaledAspect > parentAspect)
         {
-            scale2 = rt.transform.localScale.x * (parentRt.sizeDelta.x / scaledSizeDelta.x);
+            fitScale = rt.transform.localScale.x * (parentRt.sizeDelta.x / scaledSizeDelta.x);
 
         }
         else
         {
-            scale2 = rt.transform.localScale.y * (parentRt.sizeDelta.y / scaledSizeDelta.y);
+            fitScale = rt.transform.localScale.y * (parentRt.sizeDelta.y / scaledSizeDelta.y);
         }
-        rt.transform.localScale = new Vector3(scale2, scale2, 1);
+        rt.transform.localScale = new Vector3(fitScale, fitScale, 1);
 
-        rt.anchoredPosition3D = new Vector3(-(anchoredPos.x - (parentRt.sizeDelta.x / 2)) * scale2, -(anchoredPos.y - (parentRt.sizeDelta.y / 2)) * scale2, 0);
+        rt.anchoredPosition3D = new Vector3(-(anchoredPos.x - (parentRt.sizeDelta.x / 2)) * fitScale, -(anchoredPos.y - (parentRt.sizeDelta.y / 2)) * fitScale, 0);
     }
 
     public void PlayVideo(string filePath, int uid)
@@ -564,9 +564,8 @@ public class VideoPanelController : MonoBehaviour
         }
     }
 
-    IEnumerator SetSeekMaxTime(float t)
+    IEnumerator SetSeekMaxTime(float currentTime)
     {
-        float currentTime = t;
         while (seekSlider.maxValue == 0)
         {
             yield return new WaitForEndOfFrame();
@@ -582,8 +581,6 @@ public class VideoPanelController : MonoBehaviour
         var timerText = FormatTime(currentTime);
         var durationText = FormatTime(maxTime);
 
-        System.TimeSpan t = System.TimeSpan.FromMilliseconds(maxTime);
-
         if(timeCounterContainer == null) {
             timeCounterContainer = videoTimeCounter.transform.parent.GetComponent<RectTransform>();
         }
@@ -591,9 +588,9 @@ public class VideoPanelController : MonoBehaviour
         videoTimeCounter.text = timerText + " / " + durationText;
     }
 
-    public string FormatTime(float s)
+    public string FormatTime(float milliseconds)
     {
-        System.TimeSpan t = System.TimeSpan.FromMilliseconds(s);
+        System.TimeSpan t = System.TimeSpan.FromMilliseconds(milliseconds);
 
         string hoursText = string.Empty;
         string msText = string.Empty;
@@ -613,9 +610,9 @@ public class VideoPanelController : MonoBehaviour
 
 
         //display milliseconds
-        float ms = t.Milliseconds / 10;
-        msText = ((int)ms).ToString();
-        if ((int)ms < 10)
+        int ms = t.Milliseconds / 10;
+        msText = ms.ToString();
+        if (ms < 10)
         {
             msText = "0" + msText;
         }
@@ -754,14 +751,12 @@ public class VideoPanelController : MonoBehaviour
 
     public void IncrementForward()
     {
-        float increment = 1000f;
-        SeekRelative(increment);
+        SeekRelative(1000f);
     }
 
     public void IncrementBackward()
     {
-        float increment = -1000f;
-        SeekRelative(increment);
+        SeekRelative(-1000f);
     }
 
     public void SeekRelative(float increment)
@@ -772,16 +767,16 @@ public class VideoPanelController : MonoBehaviour
             increment /= 10;
         }
 
-        float currentTime = GetActivePanelHandler().GetCurrentTimeMS() + increment;
+        float targetTime = GetActivePanelHandler().GetCurrentTimeMS() + increment;
 
-        if(currentTime < 0)
+        if(targetTime < 0)
         {
-            currentTime = 0;
+            targetTime = 0;
         }
             
-        if (currentTime < GetActivePanelHandler().GetVideoLength())
+        if (targetTime < GetActivePanelHandler().GetVideoLength())
         {
-            SeekAll(currentTime);
+            SeekAll(targetTime);
         }
     }
 
@@ -819,12 +814,12 @@ public class VideoPanelController : MonoBehaviour
         //seek control refresh, to update when the timeline is dragged
         if (!playPauseToggle.isOn)
         {
-            float temp = currentTime;
+            float previousTime = currentTime;
             if(maxLengthVideoPanelHandler != null)
             {
                 currentTime = maxLengthVideoPanelHandler.GetCurrentTimeMS();
             }
-            if (temp != currentTime)
+            if (previousTime != currentTime)
             {
                 for (int i = 0; i < videoPanels.Length; i++)
                 {
@@ -904,9 +899,9 @@ public class VideoPanelController : MonoBehaviour
         videoPanels[0].videoPanelHandler.mediaPlayer.Events.AddListener(OnVideoEvent1);
     }
 
-    private void AddVideoPlayerListeners(int itr)
+    private void AddVideoPlayerListeners(int panelCount)
     {
-        for (int i = 0; i < itr; i++)
+        for (int i = 0; i < panelCount; i++)
         {
             videoPanels[i].videoPanelHandler.mediaPlayer.Events.AddListener(OnVideoEvent);
         }
@@ -1081,9 +1076,9 @@ public class VideoPanelController : MonoBehaviour
     {
         if (direction == "up" && position > 0)
         {
-            PlayListItem v1 = playlist[position];
+            PlayListItem movedItem = playlist[position];
             playlist[position] = playlist[position - 1];
-            playlist[position - 1] = v1;
+            playlist[position - 1] = movedItem;
 
             if (position == playlistPosition)
             {
@@ -1096,9 +1091,9 @@ public class VideoPanelController : MonoBehaviour
         }
         if (direction == "down" && position < playlist.Count - 1)
         {
-            PlayListItem v1 = playlist[position];
+            PlayListItem movedItem = playlist[position];
             playlist[position] = playlist[position + 1];
-            playlist[position + 1] = v1;
+            playlist[position + 1] = movedItem;
 
             if (position == playlistPosition)
             {
