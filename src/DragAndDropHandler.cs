@@ -271,23 +271,23 @@ public class DragAndDropHandler : MonoBehaviour, IBeginDragHandler, IDragHandler
     }
 
     //Disables raycast blocking for the pagination buttons, the playback controls, the hidden playback controls, and the open left and right panel buttons
-    private void SetRaycastBlocking(bool debug)
+    private void SetRaycastBlocking(bool blocksRaycasts)
     {
-        clickedObject.GetComponent<CanvasGroup>().blocksRaycasts = debug;
-        clickToShowPlaybackControls.GetComponent<CanvasGroup>().blocksRaycasts = debug;
-        playbackControls.GetComponent<CanvasGroup>().blocksRaycasts = debug;
-        hoverToShowPlaybackControls.GetComponent<CanvasGroup>().blocksRaycasts = debug;
-        rightPanelToggle.GetComponent<CanvasGroup>().blocksRaycasts = debug;
-        leftPanelToggle.GetComponent<CanvasGroup>().blocksRaycasts = debug;
+        clickedObject.GetComponent<CanvasGroup>().blocksRaycasts = blocksRaycasts;
+        clickToShowPlaybackControls.GetComponent<CanvasGroup>().blocksRaycasts = blocksRaycasts;
+        playbackControls.GetComponent<CanvasGroup>().blocksRaycasts = blocksRaycasts;
+        hoverToShowPlaybackControls.GetComponent<CanvasGroup>().blocksRaycasts = blocksRaycasts;
+        rightPanelToggle.GetComponent<CanvasGroup>().blocksRaycasts = blocksRaycasts;
+        leftPanelToggle.GetComponent<CanvasGroup>().blocksRaycasts = blocksRaycasts;
 
         //Turns off the show playback controls if they are on
-        if (!debug)
+        if (!blocksRaycasts)
         {
             playbackControls.GetComponent<Button>().onClick.Invoke();
         }
 
         //Once drag ends, enables the hover methods
-        hoverToShowPlaybackControls.GetComponent<PlaybackHoverController>().enabled = debug;
+        hoverToShowPlaybackControls.GetComponent<PlaybackHoverController>().enabled = blocksRaycasts;
     }
     
     //When drag begins - invokes the event and closes any open side panels

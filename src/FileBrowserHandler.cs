@@ -51,16 +51,16 @@ public partial class FileBrowserHandler : MonoBehaviour
     {
         if(string.IsNullOrEmpty(lastDirectory) || !Directory.Exists(lastDirectory)) {
             if(!Application.isMobilePlatform) {
-                string desktopDirectory = System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments);
-                desktopDirectory = Directory.GetParent(desktopDirectory).FullName;
-                Debug.LogFormat("userDirectory: '{0}'", desktopDirectory);
-                string VideoDirectory = Path.Combine(desktopDirectory, "Videos");
-                Debug.LogFormat("videoDirectory: '{0}'", VideoDirectory);
-                if(Directory.Exists(VideoDirectory)) {
-                    lastDirectory = VideoDirectory;
+                string userDirectory = System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments);
+                userDirectory = Directory.GetParent(userDirectory).FullName;
+                Debug.LogFormat("userDirectory: '{0}'", userDirectory);
+                string videoDirectory = Path.Combine(userDirectory, "Videos");
+                Debug.LogFormat("videoDirectory: '{0}'", videoDirectory);
+                if(Directory.Exists(videoDirectory)) {
+                    lastDirectory = videoDirectory;
                 } else {
                     Debug.LogError("Video directory not found.");
-                    lastDirectory = desktopDirectory;
+                    lastDirectory = userDirectory;
                 }
             } else {
                 lastDirectory = GetMoviesDirectory();

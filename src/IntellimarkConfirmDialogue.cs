@@ -80,7 +80,7 @@ public class IntellimarkConfirmDialogue : UiConfirmDialogue
         seekSlider.interactable = false;
 
         ShowCustomDialogueGeneric("Select speed", null, () => HandleSpeedConfirmValues(callback),
-            () => HandleSpeedConfirmValuesOnCLick(callback));
+            () => HandleSpeedConfirmValuesOnClick(callback));
 
         editorUIControl.ShowMarkConfirmDialogue(false);
     }
@@ -93,7 +93,7 @@ public class IntellimarkConfirmDialogue : UiConfirmDialogue
         seekSlider.interactable = true;
     }
 
-    private void HandleSpeedConfirmValuesOnCLick(UnityEngine.Events.UnityAction<float> callback)
+    private void HandleSpeedConfirmValuesOnClick(UnityEngine.Events.UnityAction<float> callback)
     {
         var val = intellimarkController.markBeingEdited.end;
         callback(val);
@@ -115,7 +115,7 @@ public class IntellimarkConfirmDialogue : UiConfirmDialogue
         seekSlider.interactable = false;
 
         ShowCustomDialogueGeneric("Select Area to Zoom", null,
-            () => HandleCancelCrop(callback), () => HandleZoomFactorConfirmValuesOnClick(callback));
+            () => HandleCropConfirm(callback), () => HandleZoomFactorConfirmValuesOnClick(callback));
 
         editorUIControl.ShowMarkConfirmDialogue(true);
         cropAreaBorder.SetActive(true);
@@ -148,7 +148,7 @@ public class IntellimarkConfirmDialogue : UiConfirmDialogue
     private void HandleLoopOnConfirmValuesOnClick(UnityEngine.Events.UnityAction<int> callback)
     {
         videoPanelController.SeekAll(intellimarkController.markBeingEdited.start * 1000);
-        var val = Convert.ToInt32(intellimarkController.markBeingEdited.times);
+        var val = intellimarkController.markBeingEdited.times;
         Debug.Log("HandleLoopOnConf val: " + val);
         callback(val);
     }
@@ -159,7 +159,7 @@ public class IntellimarkConfirmDialogue : UiConfirmDialogue
         if (zoomVal == 100f)
         {
             ShowCustomDialogueGeneric("Select Area to Zoom", null,
-                () => HandleCancelCrop(callback), null);
+                () => HandleCropConfirm(callback), null);
             zoomSelectionDropdown.gameObject.SetActive(false);
             cropAreaBorder.SetActive(true);
         }
@@ -172,7 +172,7 @@ public class IntellimarkConfirmDialogue : UiConfirmDialogue
         }
     }
 
-    private void HandleCancelCrop(UnityEngine.Events.UnityAction<float> callback)
+    private void HandleCropConfirm(UnityEngine.Events.UnityAction<float> callback)
     {
         callback(-1f);
 
@@ -292,18 +292,18 @@ public class IntellimarkConfirmDialogue : UiConfirmDialogue
     }
 
     /// <summary>
-    /// Prompt the user with a dialog for jumped entry list. 
+    /// Prompt the user with a dialog for an alignment step. 
     /// </summary>
     public void ShowAlignmentConfirm(string message)
     {
         HideSelectionDropdowns();
 
-        ShowCustomDialogueGeneric(message, null, () => OnJumpListDialogueConfirm(), null);
+        ShowCustomDialogueGeneric(message, null, () => OnAlignmentConfirm(), null);
 
         editorUIControl.ShowMarkConfirmDialogue(false);
     }
 
-    private void OnJumpListDialogueConfirm()
+    private void OnAlignmentConfirm()
     {
         videoAlignmentTool.waitingForApply = false;
     }

@@ -108,8 +108,8 @@ public class IntellimarkInfoButton : MonoBehaviour
         else
         {
             var trimMS = "";
-            var milliseconds = time.Milliseconds / 10;
-            trimMS = "." + ((int)milliseconds).ToString("00");
+            var hundredths = time.Milliseconds / 10;
+            trimMS = "." + hundredths.ToString("00");
 
             var minutes = "";
             if (time.Minutes < 10)

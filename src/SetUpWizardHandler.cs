@@ -148,7 +148,7 @@ public class SetUpWizardHandler : MonoBehaviour
             SelectVideoType(buttonName);
         }
 
-        if (iteration == (int)System.Convert.ToInt32(setUpInformation[0])) // If the last video type iteration is done
+        if (iteration == System.Convert.ToInt32(setUpInformation[0])) // If the last video type iteration is done
         {
             FinishSetUp();
         }

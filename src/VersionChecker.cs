@@ -81,14 +81,14 @@ public class VersionChecker : MonoBehaviour
 
     public void TestVersionComparisons()
     {
-        var a100 = new SemanticVersion("0.0.1");
-        var b100 = new SemanticVersion("0.1.0");
-        var c100 = new SemanticVersion("1.0.0");
+        var v001 = new SemanticVersion("0.0.1");
+        var v010 = new SemanticVersion("0.1.0");
+        var v100 = new SemanticVersion("1.0.0");
 
-        Debug.LogFormat("{0} is newer {1}? {2}", b100, a100, b100.IsNewerThan(a100));
-        Debug.LogFormat("{0} is newer {1}? {2}", c100, b100, c100.IsNewerThan(b100));
-        Debug.LogFormat("{0} is newer {1}? {2}", c100, a100, c100.IsNewerThan(a100));
-        Debug.LogFormat("{0} is newer {1}? {2}", a100, b100, a100.IsNewerThan(b100));
+        Debug.LogFormat("{0} is newer {1}? {2}", v010, v001, v010.IsNewerThan(v001));
+        Debug.LogFormat("{0} is newer {1}? {2}", v100, v010, v100.IsNewerThan(v010));
+        Debug.LogFormat("{0} is newer {1}? {2}", v100, v001, v100.IsNewerThan(v001));
+        Debug.LogFormat("{0} is newer {1}? {2}", v001, v010, v001.IsNewerThan(v010));
     }
 
     public void StartUpdateCheck()

@@ -34,12 +34,10 @@ public class VideoInfoButtonController : MonoBehaviour
 
     public void AddButton(string filePath, int playlistUniqueId, VideoPanel videoPanel)
     {
-        string currentFilePath = filePath;
-        VideoInfoButtonController vibc = this;
-        string currentFilePathJustFileName = Path.GetFileNameWithoutExtension(currentFilePath);
-        AddButton(currentFilePath, currentFilePathJustFileName, playlistUniqueId, videoPanel, (string updatedPath) => {
-                vibc.intellimarkInfoButtonController.SetFilePath(updatedPath);
-                vibc.intellimarkController.ChangePath(currentFilePath, updatedPath);
+        string currentFilePathJustFileName = Path.GetFileNameWithoutExtension(filePath);
+        AddButton(filePath, currentFilePathJustFileName, playlistUniqueId, videoPanel, (string updatedPath) => {
+                intellimarkInfoButtonController.SetFilePath(updatedPath);
+                intellimarkController.ChangePath(filePath, updatedPath);
             });
     }
 
