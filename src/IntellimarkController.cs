@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 
-// Adds, edits and applies intellimarks (the nested MarkEvent is declared in DEFAR.cs)
+// Adds, edits and applies intellimarks (the nested MarkEvent is declared in Helpers.cs)
 public partial class IntellimarkController : MonoBehaviour
 {
     // A playback jump larger than this (seconds) in one frame is a seek, not playback crossing marks
