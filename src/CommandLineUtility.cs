@@ -25,21 +25,21 @@ public static class CommandLineUtility
         }
     }
 
-    public static string GetFlagValue(string a)
+    public static string GetFlagValue(string flag)
     {
         //0 = /, 1 = -
-        string[] array = new string[FLAG_PREFIXES.Length];
+        string[] prefixedFlags = new string[FLAG_PREFIXES.Length];
         int i = 0;
-        while (i < array.Length)
+        while (i < prefixedFlags.Length)
         {
-            array[i] = FLAG_PREFIXES[i] + a.ToLower();
+            prefixedFlags[i] = FLAG_PREFIXES[i] + flag.ToLower();
             i++;
         }
 
         //0 = Program Path, 1 = first argument, etc.
         for (int j = 0; j < CommandLineArguments.Length; j++)
         {
-            if (ContainsIgnoreCase(array, CommandLineArguments[j], true) && j + 1 < CommandLineArguments.Length)
+            if (ContainsIgnoreCase(prefixedFlags, CommandLineArguments[j], true) && j + 1 < CommandLineArguments.Length)
             {
                 return CommandLineArguments[j + 1];
             }
@@ -48,26 +48,26 @@ public static class CommandLineUtility
         return string.Empty;
     }
 
-    public static string GetFlagDirectory(string a)
+    public static string GetFlagDirectory(string flag)
     {
-        string text = GetFlagValue(a);
-        if (!string.IsNullOrEmpty(text) && Directory.Exists(text))
+        string value = GetFlagValue(flag);
+        if (!string.IsNullOrEmpty(value) && Directory.Exists(value))
         {
-            return Path.GetFullPath(text);
+            return Path.GetFullPath(value);
         }
         return string.Empty;
     }
 
-    public static bool ContainsIgnoreCase(this string[] a, string b, bool c = true)
+    public static bool ContainsIgnoreCase(this string[] values, string value, bool ignoreCase = true)
     {
         StringComparison stringComparison = StringComparison.Ordinal;
-        if (c)
+        if (ignoreCase)
         {
             stringComparison = StringComparison.OrdinalIgnoreCase;
         }
-        for (int i = 0; i < a.Length; i++)
+        for (int i = 0; i < values.Length; i++)
         {
-            if (string.Equals(a[i], b, stringComparison))
+            if (string.Equals(values[i], value, stringComparison))
             {
                 return true;
             }

@@ -47,14 +47,11 @@ public class FullscreenControlsFadeController : MonoBehaviour, IPointerClickHand
 
     private IEnumerator LongerUiFade()
     {
-        int key = 0;
-        while (key < 2)
+        while (true)
         {
             yield return new WaitForSeconds(0.5f);
                 
             uiFadeController.FadeOut();
-            key--;
-            key++;
         }
     }
 

@@ -23,15 +23,13 @@ public class IntellimarkControllerDebug : MonoBehaviour {
         if(this.text != null) {
             return;
         }
-        if(style == null && style == null) {
+        if(style == null) {
             style = new GUIStyle();
             int minSideLength = Mathf.Min(Screen.width, Screen.height);
             style.fontSize = (int)(minSideLength/20f);
         }
 
-        string text = GetIntellimarkDebugText();
-
-        GUI.Label(new Rect(0f, 0f, (float)Screen.width, (float)Screen.height), text, style);
+        GUI.Label(new Rect(0f, 0f, Screen.width, Screen.height), GetIntellimarkDebugText(), style);
     }
 
     private string GetIntellimarkDebugText() {

@@ -39,7 +39,7 @@ public class URLPlaylistEntryHandler : MonoBehaviour
         }
     }
 
-    IEnumerator CreateURLVideo(string URL, bool IsReplacement)
+    IEnumerator CreateURLVideo(string URL, bool isReplacement)
     {
         yield return new WaitForEndOfFrame();
 
@@ -62,7 +62,7 @@ public class URLPlaylistEntryHandler : MonoBehaviour
         }
         else
         {
-            if (!IsReplacement)
+            if (!isReplacement)
             {
                 testVideoPanel.videoPanelHandler.UnloadVideo();
                 testVideoPanel.videoPanelHandler.UnregisterVideoEvents();
