@@ -21,7 +21,7 @@ public class IntellimarkTests : IDisposable
 
     string Show(string name) { return s.Do("show " + name); }
 
-    // J8 from the start: a speed mark through its dialogue acts, is listed, edited, is removed
+    // a speed mark through its dialogue acts, is listed, edited, is removed
     [Fact]
     public void SpeedMarkFromTheStart()
     {
@@ -53,7 +53,7 @@ public class IntellimarkTests : IDisposable
         Assert.DoesNotContain("Mark Listing(Clone)", s.Do("list Mark Listing Content"));
     }
 
-    // J8, J6, J12: a renamed entry's marks are listed under its new name and still act; a file named like it has none; Shift follows again
+    // a renamed entry's marks are listed under its new name and still act; a file named like it has none; Shift follows again
     [Fact]
     public void RenamedEntryKeepsItsMarks()
     {

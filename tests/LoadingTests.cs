@@ -32,7 +32,7 @@ public class LoadingTests : IDisposable
 
     string Tag(int i) { return s.Get<Text>("Video Type Tag " + i).text; }
 
-    [Fact] // J1: One -> Playlist Video opens the load panel; wizard closes after its frames, tagged, buttons back
+    [Fact] // One -> Playlist Video opens the load panel; wizard closes after its frames, tagged, buttons back
     public void WizardOneScreenPlaylistVideo()
     {
         s = TestFiles.Start();
@@ -53,7 +53,7 @@ public class LoadingTests : IDisposable
         Assert.Equal("Video Area", s.Find("Crop Area Border").transform.parent.name);
     }
 
-    [Fact] // J1: overlaid screens fill the container, URL panel holds the wizard; crop area sized; no camera -> popup, asked again
+    [Fact] // overlaid screens fill the container, URL panel holds the wizard; crop area sized; no camera -> popup, asked again
     public void WizardTwoOverlaidAndFourScreens()
     {
         s = TestFiles.Start();
@@ -93,7 +93,7 @@ public class LoadingTests : IDisposable
         Has("Crop Area Border", "offsetMin=(175,60) offsetMax=(-175,-60)");
     }
 
-    [Fact] // J2: an option per camera; a confirmed one is shown, listed, its option gone; WebCam button reopens the rest
+    [Fact] // an option per camera; a confirmed one is shown, listed, its option gone; WebCam button reopens the rest
     public void WebcamsListedConfirmedAndShown()
     {
         s = TestFiles.Start("--webcam", "Cam A", "--webcam", "Cam B");
@@ -118,7 +118,7 @@ public class LoadingTests : IDisposable
         Has("Video Panel 1 Screen", "texture=\" Cam A\"");
     }
 
-    [Fact] // J2: none left -> popup; error while tried -> error panel; Mirror Mimic remove stops it, frees the screen, re-lists it
+    [Fact] // none left -> popup; error while tried -> error panel; Mirror Mimic remove stops it, frees the screen, re-lists it
     public void WebcamFailureAndRemoval()
     {
         s = TestFiles.Start("--webcam", "Cam A");
@@ -140,7 +140,7 @@ public class LoadingTests : IDisposable
         Has("Video Panel 1 Screen", "clip.mp4\"", "duration=2000");
     }
 
-    [Fact] // J3: file dialog -> address field -> Apply: entry, video on screen 1, seek bar and counter get its length
+    [Fact] // file dialog -> address field -> Apply: entry, video on screen 1, seek bar and counter get its length
     public void LocalFileLoadsOnFirstScreen()
     {
         string clip = TestFiles.Mp4(dir, "clip.mp4", 5);
@@ -155,7 +155,7 @@ public class LoadingTests : IDisposable
         Has("Video List Item(Clone)/Video List Item Title", "\"clip\"");
     }
 
-    [Fact] // J3: folder remembered and its matching files listed; cancel adds nothing; audio image and zoom button follow the file
+    [Fact] // folder remembered and its matching files listed; cancel adds nothing; audio image and zoom button follow the file
     public void FileDialogRemembersFolderCancelsAndAudio()
     {
         string tone = TestFiles.Wav(dir, "tone.wav", 3);
@@ -184,7 +184,7 @@ public class LoadingTests : IDisposable
         Has("Zoom Mark Button", "active=True");
     }
 
-    [Fact] // J3: Android: the in-app browser with storage bookmarks; its OK hands the path on
+    [Fact] // Android: the in-app browser with storage bookmarks; its OK hands the path on
     public void AndroidBrowserHandsPathOn()
     {
         string clip = TestFiles.Mp4(dir, "clip.mp4", 4);
@@ -201,7 +201,7 @@ public class LoadingTests : IDisposable
         Has("Video Panel 1 Screen", "duration=4000");
     }
 
-    [Fact] // J4: a served URL is tried on the test panel, then added and loaded, its duration kept
+    [Fact] // a served URL is tried on the test panel, then added and loaded, its duration kept
     public void UrlVideoTriedAndAdded()
     {
         using var server = new TestFiles.Server();
@@ -219,7 +219,7 @@ public class LoadingTests : IDisposable
         Assert.Equal(5f, s.Get<URLPlaylistEntryHandler>("URL Playlist Entry Handler").addedDurationSec);
     }
 
-    [Fact] // J4: 404 / closed port -> "not valid", OK clears field and flag; failed replacement asks again, reopens the panel
+    [Fact] // 404 / closed port -> "not valid", OK clears field and flag; failed replacement asks again, reopens the panel
     public void InvalidAndFailedReplacementUrls()
     {
         using var server = new TestFiles.Server();
@@ -246,7 +246,7 @@ public class LoadingTests : IDisposable
         Assert.False(ModalPanelLog.errorIsDetected);
     }
 
-    [Fact] // J19: the update's Yes/No popup: No only closes it, Yes opens the page once and closes it
+    [Fact] // the update's Yes/No popup: No only closes it, Yes opens the page once and closes it
     public void UpdateYesNoDialog()
     {
         using var server = new TestFiles.Server();
@@ -261,7 +261,7 @@ public class LoadingTests : IDisposable
         Has("Yes No Dialog", "active=False");
     }
 
-    [Fact] // J19: OK/Yes/No run their action once, then close; errors flagged only while a webcam or URL is tried
+    [Fact] // OK/Yes/No run their action once, then close; errors flagged only while a webcam or URL is tried
     public void DialogActionsOnceAndErrorFlag()
     {
         s = TestFiles.Start();

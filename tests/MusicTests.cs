@@ -32,7 +32,7 @@ public class MusicTests : IDisposable
     string Song(int n, int ms, bool playing) { return "song" + n + ".wav\" time=" + ms + " duration=" + new[] { 0, 4000, 6000, 2000 }[n] + " playing=" + playing; }
     float Slider { get { return s.Get<Slider>("Music Slider").value; } }
 
-    [Fact] // J7: songs listed, slider as long as all; music plays/pauses with the video, follows seeks, goes on to the next song; volume; removes
+    [Fact] // songs listed, slider as long as all; music plays/pauses with the video, follows seeks, goes on to the next song; volume; removes
     public void MusicFollowsTheVideo()
     {
         Start(4, 6, 2);

@@ -19,7 +19,7 @@ public class PlatformAndHelperTests
 
     static byte[] Utf(string s) { return Encoding.UTF8.GetBytes(s); }
 
-    [Fact] // J13: demo video from /MediaServer (any prefix and case) loads and plays; feedback and website buttons open their addresses
+    [Fact] // demo video from /MediaServer (any prefix and case) loads and plays; feedback and website buttons open their addresses
     public void HelpPanelPlaysDemoAndOpensAddresses()
     {
         string dir = TestFiles.Folder();
@@ -45,7 +45,7 @@ public class PlatformAndHelperTests
         finally { Directory.Delete(dir, true); }
     }
 
-    [Fact] // J14: newer version: update button, readyToUpdate, Yes opens the update page; next runs: "What's new" once
+    [Fact] // newer version: update button, readyToUpdate, Yes opens the update page; next runs: "What's new" once
     public void UpdateCheckFindsUpdateThenShowsWhatsNewOnce()
     {
         string prefs = PlayerPrefs.FilePath, dir = TestFiles.Folder();
@@ -79,7 +79,7 @@ public class PlatformAndHelperTests
         finally { PlayerPrefs.FilePath = prefs; Directory.Delete(dir, true); }
     }
 
-    [Fact] // J14 rules: bad JSON, a bad version and a 404 log an error and raise nothing; the four version comparisons
+    [Fact] // bad JSON, a bad version and a 404 log an error and raise nothing; the four version comparisons
     public void UpdateCheckErrorsRaiseNothingAndComparisonsAreRight()
     {
         string prefs = PlayerPrefs.FilePath, dir = TestFiles.Folder();
@@ -106,7 +106,7 @@ public class PlatformAndHelperTests
         finally { PlayerPrefs.FilePath = prefs; Directory.Delete(dir, true); }
     }
 
-    [Fact] // J15: a URL and a file are shared through Android's send intent with type and extras
+    [Fact] // a URL and a file are shared through Android's send intent with type and extras
     public void ShareSendsUrlAndFileIntents()
     {
         TestFiles.Start("--platform", "Android");
@@ -125,7 +125,7 @@ public class PlatformAndHelperTests
         Assert.Contains("setType(\"video/mp4\")", file);
     }
 
-    [Fact] // J16: Android: awake with focus, big close icons, drag threshold 45, desktop listener off; desktop: none; launched full screen: 1024x768 windowed on the desktop only
+    [Fact] // Android: awake with focus, big close icons, drag threshold 45, desktop listener off; desktop: none; launched full screen: 1024x768 windowed on the desktop only
     public void PlatformBehaviour()
     {
         Session s = null;
@@ -151,7 +151,7 @@ public class PlatformAndHelperTests
                 TestFiles.Start("--platform", android ? "Android" : "WindowsPlayer", "-screen-fullscreen", "1").Do("show screen"));
     }
 
-    [Fact] // J17: toggle cross-fades its icons, alpha slider sets the screen alpha, loading icon turns 4° a frame, message at Start
+    [Fact] // toggle cross-fades its icons, alpha slider sets the screen alpha, loading icon turns 4° a frame, message at Start
     public void SmallBehavioursThroughTheScene()
     {
         Session s = null;
@@ -172,7 +172,7 @@ public class PlatformAndHelperTests
         Assert.Contains("rotation=(0,0,24)", s.Do("show Loading Icon"));
     }
 
-    [Fact] // J17 rules: DebugLogMessager logs at Awake or at Start as set, with its kind, and nothing for an empty message
+    [Fact] // DebugLogMessager logs at Awake or at Start as set, with its kind, and nothing for an empty message
     public void DebugLogMessagerTiming()
     {
         TestFiles.Start().Do("wait 0.1");
@@ -193,7 +193,7 @@ public class PlatformAndHelperTests
         }
     }
 
-    [Fact] // J18: the text file editor loads a file into its input field and saves what was typed there; a missing file loads empty
+    [Fact] // the text file editor loads a file into its input field and saves what was typed there; a missing file loads empty
     public void TextFileEditorLoadsAndSavesThroughItsField()
     {
         string dir = TestFiles.Folder();
@@ -214,7 +214,7 @@ public class PlatformAndHelperTests
         finally { Directory.Delete(dir, true); }
     }
 
-    [Fact] // J18 rules: command-line flags (either prefix, any case, missing, at the end, existing folder only) and clock strings
+    [Fact] // command-line flags (either prefix, any case, missing, at the end, existing folder only) and clock strings
     public void CommandLineFlagsAndClockStrings()
     {
         string dir = TestFiles.Folder();
@@ -237,7 +237,7 @@ public class PlatformAndHelperTests
         finally { Directory.Delete(dir, true); }
     }
 
-    [Fact] // J18 rules: FileHelper/PathHelper write, read, nested folder, rename keeping the extension, combine, parent, delete
+    [Fact] // FileHelper/PathHelper write, read, nested folder, rename keeping the extension, combine, parent, delete
     public void FileAndPathHelpers()
     {
         string dir = TestFiles.Folder();
@@ -264,7 +264,7 @@ public class PlatformAndHelperTests
         finally { Directory.Delete(dir, true); }
     }
 
-    [Fact] // J18 rules: TransformHelper finds or creates a path, destroys children, tells inside a canvas, gets the scene's canvas or makes one
+    [Fact] // TransformHelper finds or creates a path, destroys children, tells inside a canvas, gets the scene's canvas or makes one
     public void TransformHelpers()
     {
         var s = TestFiles.Start();

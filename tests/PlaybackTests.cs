@@ -30,7 +30,7 @@ public class PlaybackTests : IDisposable
     string Counter { get { return s.Get<Text>("Video Time Counter").text; } }
     VideoPanelController Vpc { get { return s.Get<VideoPanelController>("Video Panel Controller"); } }
 
-    [Fact] // J5: play/pause, counter and slider, ±1 s and ±0.1 s with Shift and labels, hold-to-scrub, scroll, 2x/-1.5x, stop, past the end
+    [Fact] // play/pause, counter and slider, ±1 s and ±0.1 s with Shift and labels, hold-to-scrub, scroll, 2x/-1.5x, stop, past the end
     public void PlaybackControlsDriveTheScreen()
     {
         Load(clip);
@@ -67,7 +67,7 @@ public class PlaybackTests : IDisposable
         Assert.Equal("00:08.00 / 00:08.00", Counter);
     }
 
-    [Fact] // J5: a remote video buffers 1.5 s: the loading icon shows after a second, spins, and hides once buffering is over
+    [Fact] // a remote video buffers 1.5 s: the loading icon shows after a second, spins, and hides once buffering is over
     public void LoadingIconShowsWhileARemoteVideoBuffers()
     {
         using var server = new TestFiles.Server();
@@ -108,7 +108,7 @@ public class PlaybackTests : IDisposable
         Assert.Contains("time=7640 ", Screen);
     }
 
-    [Fact] // J6: entries with unique ids and their own thumbnails; click plays one; next/previous wrap; entry volume; rename renames the entry; remove; remove all
+    [Fact] // entries with unique ids and their own thumbnails; click plays one; next/previous wrap; entry volume; rename renames the entry; remove; remove all
     public void PlaylistEntriesPlayAndRemove()
     {
         Load(clip, intro, tone);

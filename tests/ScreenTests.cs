@@ -28,7 +28,7 @@ public class ScreenTests : IDisposable
     static string Shown(Session s, params string[] names) { return string.Join("", names.Select(n => s.Do("show " + n))); }
     static string Children(Session s, string name) { var t = s.Find(name).transform; return string.Join(",", Enumerable.Range(0, t.childCount).Select(i => t.GetChild(i).name)); }
 
-    [Fact] // J9: the MM button moves, resizes and swaps the controls into full screen and back; the Holo toggle applies its layout and back
+    [Fact] // the MM button moves, resizes and swaps the controls into full screen and back; the Holo toggle applies its layout and back
     public void FullScreenTogglesAndRestores()
     {
         var s = Run(TestFiles.Start(), "click Existing Presentation Button");
@@ -60,7 +60,7 @@ public class ScreenTests : IDisposable
         Assert.False(s.Get<CanvasGroup>("Holo Fullscreen Container").blocksRaycasts);
     }
 
-    [Fact] // J9: in full screen a click on the video hides, then shows the controls; hovering keeps them, leaving lets them fade
+    [Fact] // in full screen a click on the video hides, then shows the controls; hovering keeps them, leaving lets them fade
     public void FullScreenControlsFade()
     {
         var s = Run(TestFiles.Start(), "click Existing Presentation Button", "click Fullscreen Button", "wait 3");
@@ -81,7 +81,7 @@ public class ScreenTests : IDisposable
         Shows(s, "Fullscreen Container", "alpha=1");
     }
 
-    [Fact] // J10: entries dropped on empty screens play there, the list keeps its order; screens swap, at half alpha while dragged; side panels close meanwhile
+    [Fact] // entries dropped on empty screens play there, the list keeps its order; screens swap, at half alpha while dragged; side panels close meanwhile
     public void DragAndDropSwapsAndPlays()
     {
         var s = Run(TestFiles.Start(), "click New Presentation Button", "wait 0.3", "click Set Up Button 4", "wait 0.5");
@@ -117,7 +117,7 @@ public class ScreenTests : IDisposable
         Assert.Equal(1f, s.Get<Image>("Video List Item(Clone)@a").color.a);
     }
 
-    [Fact] // J10, J16: a drag begins once the pointer has moved the event system's threshold: 45 px on Android, 10 on the desktop
+    [Fact] // a drag begins once the pointer has moved the event system's threshold: 45 px on Android, 10 on the desktop
     public void DragBeginsPastThePlatformThreshold()
     {
         foreach (var (platform, dx, moves) in new[] { ("Android", 14, false), ("Android", 100, true), ("WindowsPlayer", 14, true) })
@@ -132,7 +132,7 @@ public class ScreenTests : IDisposable
         }
     }
 
-    [Fact] // J10: with one screen or overlaid screens nothing moves and the side panels stay open
+    [Fact] // with one screen or overlaid screens nothing moves and the side panels stay open
     public void DragAndDropNeedsSideBySideScreens()
     {
         var s = Run(TestFiles.Start(), "click Existing Presentation Button").AddVideo(a, 0.2);
@@ -148,7 +148,7 @@ public class ScreenTests : IDisposable
         Shows(s, "Video Panel 2 Screen", "file=none");
     }
 
-    [Fact] // J11: four marker steps through the dialogue lock the buttons, then the video is re-pivoted, moved, scaled and its mask coloured
+    [Fact] // four marker steps through the dialogue lock the buttons, then the video is re-pivoted, moved, scaled and its mask coloured
     public void AlignmentToolAlignsVideo()
     {
         var s = Run(Two(true, "--webcam", "Cam A"), "click Set Up Button 2", "wait 0.5", "click Webcam Option Button@Cam A", "wait 0.5");
@@ -183,7 +183,7 @@ public class ScreenTests : IDisposable
         Shows(s, "Video Panel 1 Mask", "color=#000000FF");
     }
 
-    [Fact] // J11: Start needs the background video and the webcam shown; the drag cursor is only for desktop platforms
+    [Fact] // Start needs the background video and the webcam shown; the drag cursor is only for desktop platforms
     public void AlignmentToolRules()
     {
         var s = Run(TestFiles.Start(), "click Existing Presentation Button", "click Video Alignment Button");
@@ -195,7 +195,7 @@ public class ScreenTests : IDisposable
         Shows(s, "cursor", "texture=none");
     }
 
-    [Fact] // J12: right click on an entry opens its options; the pressed button is tracked; Rename focuses the field (input in use)
+    [Fact] // right click on an entry opens its options; the pressed button is tracked; Rename focuses the field (input in use)
     public void EntryOptionsAndRename()
     {
         var s = Run(TestFiles.Start(), "click Existing Presentation Button").AddVideo(a, 0.2);
@@ -209,7 +209,7 @@ public class ScreenTests : IDisposable
         Shows(s, "Increment Forward Button Text", "text=\"+1\"");
     }
 
-    [Fact] // J12: a 1 s press opens the options only on mobile, a right click only on desktop; an entry whose first child is hidden opens none
+    [Fact] // a 1 s press opens the options only on mobile, a right click only on desktop; an entry whose first child is hidden opens none
     public void EntryOptionsRules()
     {
         var s = Run(TestFiles.Start(), "click Existing Presentation Button").AddVideo(a, 0.2);
